@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+
+namespace HttpRequestUrl
+{
+    public class HttpRequestUrlClass
+    {
+        /// <summary>
+        /// GET
+        /// </summary>
+        /// <param name="url">指定的地址</param>
+       
+        /// <returns>响应对象</returns>
+        public string MakeWebRequestGET(String url)
+        {
+            string recvStr = "";
+            try
+            {
+                WebRequest request = WebRequest.Create(url);
+                WebResponse response = request.GetResponse();
+
+                StreamReader Reader = new StreamReader(response.GetResponseStream());
+                recvStr = Reader.ReadToEnd();
+
+                Reader.Close();
+                response.Close();
+            }
+            catch (Exception e)
+            {
+                recvStr = e.Message.ToString().Trim();
+            }
+            return recvStr;
+        }
+    }
+}
