@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using DevExpress.XamarinForms.DataGrid;
 using DevExpress.XamarinForms.Navigation;
-using DalviTro.DViewModels;
 using DevExpress.Data; // Required to use the AutoFilterCondition enumeration.
-using DalviTro.Repositories;
 using System.Threading.Tasks;
 using DalviTro.Models;
 using DalviTro.Views.Templates;
@@ -18,7 +16,6 @@ namespace DalviTro.Views
     public partial class AboutPage : ContentPage
     {
         List<string> listAccount=new List<string>();
-        cgmsBillingRepository cgmsBillingRepositoryObj;
 
         CarouselView MainCarouselView;
         ImageButton btnNoPower;
@@ -33,12 +30,6 @@ namespace DalviTro.Views
         ImageButton btn_profile;
         DataGridView grid;
         DevExpress.XamarinForms.Editors.ComboBoxEdit txtAccount;
-
-        public AboutPage()
-        {
-            InitializeComponent();
-            this.Title = null;
-        }
 
         void InitializeComponent()
         {
@@ -60,6 +51,7 @@ namespace DalviTro.Views
             AbsoluteLayout.SetLayoutFlags(backgroundImage, AbsoluteLayoutFlags.All);
 
             MainCarouselView = new CarouselView { Margin = new Thickness(0) };
+            MainCarouselView.ItemTemplate = CreateBannerTemplate();
             Grid.SetRow(MainCarouselView, 0);
 
             var carouselGrid = new Grid();
@@ -307,136 +299,5 @@ namespace DalviTro.Views
                 HeaderFontSize = 8
             };
         }
-
-        protected override async void OnAppearing()
-        {
-            base.OnAppearing();
-            Device.StartTimer(TimeSpan.FromSeconds(1.1), () => {
-                Device.BeginInvokeOnMainThread(async () => {
-                    await PopulateBillDetails();
-                });
-
-                return false;
-            });
-        }
-        async Task<bool> PopulateBillDetails()
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            bool linkedInternetPaymentMapping = false;
-            string billDetailsDataUrl = String.Format("cgmsbillinghistory?consNo={0}", AppSettings.ConsumerNumber);
-
-            DataTable dtCgmsBillHistory = await cgmsBillingRepositoryObj.GetBillHistoryAsync(billDetailsDataUrl);
-            if (cgmsBillingRepositoryObj.IsValidTable(dtCgmsBillHistory))
-                LoadBillHistory(dtCgmsBillHistory);
-
-            Mouse.SetDefaultCursor();
-            return linkedInternetPaymentMapping;
-        }
-
-        void LoadBillHistory(DataTable dtCgmsBillHistory)
-        {
-            cgmsBillingRepositoryObj.RemoveConsumerColumnForGrid(dtCgmsBillHistory);
-            grid.ItemsSource = dtCgmsBillHistory.DefaultView;
-
-            BillDetails cgmsBillDetails = new BillDetails(dtCgmsBillHistory);
-            AppSettings.cgsmBillDetails = cgmsBillDetails.billDetails;
-            AppSettings.consSNum = DataSourceUtility.GetNullableString(dtCgmsBillHistory.Rows[0]["cons_sno"]);
-
-            AppSettings.SetBillInProcessStatus(cgmsBillDetails.billDetails.BillInProcess);
-            AppSettings.SetEnergyBillPaidStatus(cgmsBillDetails.billDetails.EnergyBillPaidStatus);
-            AppSettings.SetEnergyBillPaidAmount(cgmsBillDetails.billDetails.EbBillPaidAmount);
-
-        }
-
-        async void txtAccount_SelectionChanged(object sender, EventArgs args)
-        {
-            AppSettings.ConsumerNumber = (sender as DevExpress.XamarinForms.Editors.ComboBoxEdit).SelectedItem.ToString();
-            await PopulateBillDetails();
-        }
-
-        async void btn_latesetBilling_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new BillHistoryPage());
-            Mouse.SetDefaultCursor();
-        }
-
-        async void btn_paymentBillingHistory_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new HistoryAnalysisPage());
-            Mouse.SetDefaultCursor();
-        }
-
-        async void btn_complaint_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new NewComplaintPage());
-            Mouse.SetDefaultCursor();
-        }
-
-        private async void btnNoPower_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new NewComplaintPage(isPowerOutage: false));
-            Mouse.SetDefaultCursor();
-        }
-
-        private async void btnPowerOtage_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new NewComplaintPage(isPowerOutage: true));
-            Mouse.SetDefaultCursor();
-        }
-        private async void btn_CoAnalysis_Clicked(object sender, EventArgs e)
-        {
-            await Navigation.PushAsync(new COHistoryPage());
-        }
-        private async void btn_complaintTracking_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            AppSettings.ConsNo = AppSettings.ConsumerNumber;
-            await Navigation.PushAsync(new ComplaintsTrackingPage());
-        }
-
-        async void btn_profile_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new ProfilePage());
-            Mouse.SetDefaultCursor();
-        }
-
-        async void btnaboutus_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new NewConnectionInformationPage());
-            Mouse.SetDefaultCursor();
-        }
-        private async void btn_contactus_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new ContactUsPage());
-            Mouse.SetDefaultCursor();
-        }
-        private async void btnmeterreadingSch_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new MeterReadingSchedulerPage());
-            Mouse.SetDefaultCursor();
-        }
-
-        private async void btnNewComplaintHideForNow_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new NewComplaintPage());
-            Mouse.SetDefaultCursor();
-        }
-        private async void btnPowerOfHideForNow_Clicked(object sender, EventArgs e)
-        {
-            Mouse.SetCursor(Cursors.Wait);
-            await Navigation.PushAsync(new NewComplaintPage());
-            Mouse.SetDefaultCursor();
-        }
-
     }
 }

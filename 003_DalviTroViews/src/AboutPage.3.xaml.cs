@@ -1,10 +1,5 @@
-using DalviTro.Helper;
-using DalviTro.Model;
-using Plugin.LocalNotification;
-using Plugin.Media;
 using System;
 using Xamarin.Forms;
-using static DalviTro.APIServices;
 
 namespace DalviTro.Views
 {
@@ -43,18 +38,5 @@ namespace DalviTro.Views
 	public class ClassBanner
 	{
 		public string bannerURL { get; set; }
-	}
-	public class billingDetails
-	{
-		
-		public String cons_no { get; set; }
-		public String name { get; set; }
-		public String hp_kv { get; set; }
-		public String sd { get; set; }
-		public String bill_date { get; set; }
-		public String due_date { get; set; }
-		public String reading_diff_active { get; set; }
-		public String total_amt_due { get; set; }
-
 	}
 }

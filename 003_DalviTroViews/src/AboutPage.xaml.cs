@@ -15,13 +15,11 @@ using ZXing.Client.Result;
 using DevExpress.XamarinForms.Editors;
 
 using DalviTro.Services;
-using DevExpress.XamarinForms.Charts;
 
 namespace DalviTro.Views
 {
     // Learn more about making custom code visible in the Xamarin.Forms previewer
     // by visiting https://aka.ms/xamarinforms-previewer
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AboutPage : ContentPage
     {
         public AboutPage()

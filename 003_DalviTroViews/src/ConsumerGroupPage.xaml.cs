@@ -142,7 +142,7 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
             mpin = RandomNumber();
 
-            string URL = "https://portal.example:8085" + "/genratePDF?tag=OTPAppValidation&otp="+ mpin.ToString() + "&emailid=" + Settings.EmailID + "&mobile=" + Settings.Mobileno;
+            string URL = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp="+ mpin.ToString() + "&emailid=" + Settings.EmailID + "&mobile=" + Settings.Mobileno;
             await client.GetAsync(URL, HttpCompletionOption.ResponseHeadersRead);
 
             DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Registered Mobile & Email Id.");

@@ -1,4 +1,3 @@
-using DevExpress.XamarinForms.Grid;
 using DalviTro.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,6 +7,58 @@ namespace DalviTro.Views {
     
     public partial class LatestBillingPage : ContentPage {
         
+        private Label txtamount;
+        
+        private Label txtbillPeriod;
+        
+        private Label txtcosumerNO;
+        
+        private Label txtConsuermName;
+        
+        private Label txtHp;
+        
+        private Label txtSD;
+        
+        private Label txtBillDate;
+        
+        private Label txtDueDate;
+        
+        private ScrollView scroller;
+        
+        private Label lblPresentRD;
+        
+        private Label lblPastRD;
+        
+        private Label txtPresentRD;
+        
+        private Label txtPastRD;
+        
+        private Label txtconsumtion;
+        
+        private Button btn_quickPayment;
+        
+        private ChartView MyLineChart;
+        
+        private Button btn_viewEbill;
+        
+        private Button btn_lastPaymentDetails;
+        
+        private ActivityIndicator activityIndicatior;
+        
+        private StackLayout Loading;
+        
+        private Label txt_payemt_name;
+        
+        private Label txt_payemt_date;
+        
+        private Label txt_payemt_amount;
+        
+        private Label txt_payemt_mode;
+        
+        private Button btn_popclose;
+        
+        private DXPopup Popup;
+        
         private void InitializeComponent() {
             this.SetBinding(Page.TitleProperty, "Title");
             this.BackgroundImageSource = ImageSource.FromFile("back_img.jpg");

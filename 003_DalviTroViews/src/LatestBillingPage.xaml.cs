@@ -108,7 +108,7 @@ namespace DalviTro.Views
         private async void btn_quickPayment_Clicked(object sender, EventArgs e)
         {
            
-            var quickpay_url = $"{"https://pay.example/paytm/QuickPay1.php?consnumber="}{txtcosumerNO.Text}" +
+            var quickpay_url = $"{ClassRestHTTP.Portal + "/paytm/QuickPay1.php?consnumber="}{txtcosumerNO.Text}" +
                 $"{ "&email=" }{Settings.EmailID}{"&mobile="}{Settings.Mobileno}";
             await Navigation.PushAsync(new BrowserPage(quickpay_url, "Quick Payment", txtcosumerNO.Text));
         }
@@ -119,9 +119,9 @@ namespace DalviTro.Views
             activityIndicatior.IsEnabled = true;
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
-            var url = $"https://billing.example:8085/genratePDF?tag=getpdf&cno={txtcosumerNO.Text}";
+            var url = ClassRestHTTP.Portal + $"/genratePDF?tag=getpdf&cno={txtcosumerNO.Text}";
             await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
-            string ss = String.Format("https://billing.example:8085/EBill/PortalAppAPI/ConsumreEBILLS/{0}.pdf", txtcosumerNO.Text);
+            string ss = String.Format(ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/{0}.pdf", txtcosumerNO.Text);
             
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;

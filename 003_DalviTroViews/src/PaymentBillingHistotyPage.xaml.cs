@@ -154,10 +154,10 @@ namespace DalviTro.Views
             activityIndicatior1.IsVisible = true;
 
 
-            string uri4 = "https://billing-portal.example:8085/genratePDF?tag=getpdfHitory&billdate="+ billdate+"&cno="+ Settings.SelectedConsumerNo;
+            string uri4 = ClassRestHTTP.Portal + "/genratePDF?tag=getpdfHitory&billdate="+ billdate+"&cno="+ Settings.SelectedConsumerNo;
             var response4 = await client.GetAsync(uri4, HttpCompletionOption.ResponseHeadersRead);
 
-            string uri1 = "https://billing-portal.example:8085/EBill/PortalAppAPI/ConsumreEBILLS/" + Settings.SelectedConsumerNo + "_" + billdate + ".pdf";
+            string uri1 = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/" + Settings.SelectedConsumerNo + "_" + billdate + ".pdf";
 
             activityIndicatior1.IsEnabled = false;
             activityIndicatior1.IsRunning = false;
@@ -196,10 +196,10 @@ namespace DalviTro.Views
             string payMode = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payMode;
             string payAmount = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payAmount;
 
-            string uri1 = "https://billing-portal.example:8085/genratePDF?tag=getreceipt&consumerNO=" + consumerNO + "&consumerName= " + Uri.EscapeDataString(consumerNAME ?? "") + "&address=" + Uri.EscapeDataString(consumerADD) + "&payReceipt="+ payReceipt + "&payDate="+ payDate + "&payMode="+ payMode + "&payAmount="+ payAmount;
+            string uri1 = ClassRestHTTP.Portal + "/genratePDF?tag=getreceipt&consumerNO=" + consumerNO + "&consumerName= " + Uri.EscapeDataString(consumerNAME ?? "") + "&address=" + Uri.EscapeDataString(consumerADD) + "&payReceipt="+ payReceipt + "&payDate="+ payDate + "&payMode="+ payMode + "&payAmount="+ payAmount;
             var response = await client.GetAsync(uri1, HttpCompletionOption.ResponseHeadersRead);
 
-            string uri = "https://billing-portal.example:8085/EBill/PortalAppAPI/ConsumerPaymentRec/" + Settings.SelectedConsumerNo + "_" + payDate + ".pdf";
+            string uri = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumerPaymentRec/" + Settings.SelectedConsumerNo + "_" + payDate + ".pdf";
 
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;

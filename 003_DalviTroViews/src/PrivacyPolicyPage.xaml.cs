@@ -11,6 +11,7 @@ namespace DalviTro.Views
         {
             InitializeComponent();
             BindingContext = new PrivacyPolicyViewModel();
+            Webview.Source = DalviTro.Services.ClassRestHTTP.Portal + "/EBill/PortalAppAPI/PrivacyPolicy/PrivacyPolicy.htm";
         }
 
         /// <summary>

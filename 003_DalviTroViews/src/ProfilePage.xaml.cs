@@ -86,7 +86,7 @@ namespace DalviTro.Views
                 txtmobilenoNew.HasError = false;
                 txtmpinMobile.IsVisible = true;
                 mpin = RandomNumber();
-                string baseUri = "https://portal.example:8085/genratePDF?tag=OTPAppValidationMobile&otp=" + mpin.ToString() + "&mobile=" + txtmobilenoNew.Text;
+                string baseUri = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpin.ToString() + "&mobile=" + txtmobilenoNew.Text;
                 await client.GetAsync(baseUri, HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Your New Mobile No.");
             }
@@ -131,7 +131,7 @@ namespace DalviTro.Views
                 txtemailidnew.HasError = false;
                 txtmpinemail.IsVisible = true;
                 mpin = RandomNumber();
-                string baseUri = "https://portal.example:8085/genratePDF?tag=OTPAppValidationEmail&otp=" + mpin.ToString() + "&emailid=" + txtemailidnew.Text;
+                string baseUri = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp=" + mpin.ToString() + "&emailid=" + txtemailidnew.Text;
                 await client.GetAsync(baseUri, HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Your New Email Id.");
             }

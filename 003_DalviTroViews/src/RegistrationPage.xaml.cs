@@ -120,10 +120,10 @@ namespace DalviTro.Views
             else
             {
                 mpinMobile = RandomNumber();
-                HttpResponseMessage response2 = await client.GetAsync("https://portal.example:8085/genratePDF?tag=OTPAppValidationMobile&otp=" + mpinMobile.ToString() + "&mobile=" + txtmobilenno.Text, HttpCompletionOption.ResponseHeadersRead);
+                HttpResponseMessage response2 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpinMobile.ToString() + "&mobile=" + txtmobilenno.Text, HttpCompletionOption.ResponseHeadersRead);
 
                 mpinEmail = RandomNumber();
-                HttpResponseMessage response1 = await client.GetAsync("https://portal.example:8085/genratePDF?tag=OTPAppValidationEmail&otp="+ mpinEmail.ToString()+"&emailid="+txtemaiiid.Text, HttpCompletionOption.ResponseHeadersRead);
+                HttpResponseMessage response1 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp="+ mpinEmail.ToString()+"&emailid="+txtemaiiid.Text, HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Mobile No & Email Id.");
                 popupMpin.IsOpen = true;
                 txtmobilenno.HasError = false;

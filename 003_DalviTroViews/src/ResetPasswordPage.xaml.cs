@@ -65,7 +65,7 @@ namespace DalviTro.Views
                     mpin = RandomNumber();
                     var definition = new { name = "", cno = "", address = "", emailid = "", mobile = "" };
                     var deserialized = JsonConvert.DeserializeAnonymousType(responseString, definition);
-                    var stringUrl = "https://consumerportal.example:8085/genratePDF?tag=OTPAppValidation&otp=" + mpin.ToString() + "&emailid=" + deserialized.emailid + "&mobile=" + deserialized.mobile;
+                    var stringUrl = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp=" + mpin.ToString() + "&emailid=" + deserialized.emailid + "&mobile=" + deserialized.mobile;
                     await client.GetAsync(stringUrl, HttpCompletionOption.ResponseHeadersRead);
                     DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Registered Mobile & Email Id.");                    
                     btnregister.Text = "Register";

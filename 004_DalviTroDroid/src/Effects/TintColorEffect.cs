@@ -6,6 +6,9 @@ using Xamarin.Forms.Platform.Android;
 using Android.OS;
 using Android.Views;
 
+[assembly: Xamarin.Forms.ResolutionGroupName("DalviTro")]
+[assembly: Xamarin.Forms.ExportEffect(typeof(DalviTro.Droid.Effects.TintColorEffect), nameof(DalviTro.Droid.Effects.TintColorEffect))]
+
 namespace DalviTro.Droid.Effects
 {
     public class TintColorEffect : PlatformEffect

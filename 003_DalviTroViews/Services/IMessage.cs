@@ -1,0 +1,7 @@
+namespace DalviTro.Services
+{
+    public interface IMessage
+    {
+        void Longtime(string message);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace DalviTro.Services
+{
+    public interface INavigationService
+    {
+        Task NavigateToAsync<TViewModel>();
+    }
+}

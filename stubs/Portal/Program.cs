@@ -1,0 +1,73 @@
+// Stand-in for the electricity company's portal server (not reachable from here): starts the portal on 127.0.0.1:8085 or --urls / PORTAL_URLS.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+
+namespace Portal
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            PortalServer.Build(args).Run();
+        }
+    }
+
+    public static class PortalServer
+    {
+        const string Privacy = "<html><head><title>Privacy Policy</title></head><body><h2>Privacy Policy</h2><p>The app uses your consumer number, "
+            + "name, mobile number and e-mail id only to show your bills, payments and complaints and to send you one-time passwords.</p>"
+            + "<p>We share them with no one except as the law requires.</p></body></html>";
+
+        public static WebApplication Build(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            builder.WebHost.UseUrls(builder.Configuration["urls"] ?? Environment.GetEnvironmentVariable("PORTAL_URLS") ?? "http://127.0.0.1:8085");
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+            var data = PortalData.Load(Environment.GetEnvironmentVariable("PORTAL_SEED") ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            builder.Services.AddSingleton(data);
+            var app = builder.Build();
+            var files = new ConcurrentDictionary<string, byte[]>();
+
+            app.MapPost("/PortalAppAPI/AppAPI.php", async ctx =>
+            {
+                var form = await ctx.Request.ReadFormAsync();
+                await Html(ctx, data.Api(form["tag"], k => form[k].ToString()));
+            });
+            app.MapGet("/genratePDF", ctx =>
+            {
+                var q = ctx.Request.Query;
+                return Html(ctx, data.Generate(q["tag"], k => q[k].ToString().Trim(), (file, pdf) => files[file] = pdf));
+            });
+            app.MapGet("/EBill/PortalAppAPI/PrivacyPolicy/PrivacyPolicy.htm", ctx => Html(ctx, Privacy));
+            app.MapGet("/EBill/PortalAppAPI/{folder}/{file}", ctx =>
+            {
+                if (!files.TryGetValue(ctx.Request.RouteValues["folder"] + "/" + ctx.Request.RouteValues["file"], out var pdf))
+                {
+                    ctx.Response.StatusCode = 404;
+                    return Task.CompletedTask;
+                }
+                ctx.Response.ContentType = "application/pdf";
+                return ctx.Response.Body.WriteAsync(pdf, 0, pdf.Length);
+            });
+            app.MapGet("/paytm/QuickPay1.php", ctx =>
+            {
+                var q = ctx.Request.Query;
+                return Html(ctx, data.QuickPay(q["consnumber"], q["email"], q["mobile"]));
+            });
+            return app;
+        }
+
+        static Task Html(HttpContext ctx, string body)
+        {
+            ctx.Response.ContentType = "text/html; charset=utf-8";
+            return ctx.Response.WriteAsync(body);
+        }
+    }
+}
