@@ -8,7 +8,7 @@ namespace DalviTro.Views
     public class NewItemPage : ContentPage
     {
         readonly Entry txtText = new Entry { Placeholder = "Text" };
-        readonly Editor txtDescription = new Editor { Placeholder = "Description", AutoSize = EditorAutoSizeOption.TextChanges };
+        readonly Editor txtDescription = new Editor { Placeholder = "Description" };
 
         public NewItemPage()
         {

@@ -121,7 +121,8 @@ namespace Phone
                         Invoke(Find(rest).Element, "PullToRefresh");
                         break;
                     case "select":
-                        Select(Find(args[0]).Element, int.Parse(args[1]) - 1);
+                        var last = rest.LastIndexOf(' ');
+                        Select(Find(rest.Substring(0, last)).Element, int.Parse(rest.Substring(last + 1)) - 1);
                         break;
                     case "menu":
                         ((FlyoutPage)Application.Current.MainPage).IsPresented = true;
@@ -160,23 +161,30 @@ namespace Phone
             var deadline = DateTime.UtcNow.AddSeconds(60);
             while (DateTime.UtcNow < deadline)
             {
-                try
-                {
-                    if (looper.RunOne(TimeSpan.Zero))
-                        continue;
-                    Show();
-                    if (looper.RunOne(TimeSpan.Zero))
-                        continue;
-                    if (alert != null || looper.PendingOperations == 0)
-                        break;
-                    looper.RunOne(TimeSpan.FromMilliseconds(50));
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine("crash: " + (ex.InnerException ?? ex).Message);
-                }
+                if (RunOne(TimeSpan.Zero))
+                    continue;
+                Show();
+                if (RunOne(TimeSpan.Zero))
+                    continue;
+                if (alert != null || looper.PendingOperations == 0)
+                    break;
+                RunOne(TimeSpan.FromMilliseconds(50));
             }
             Console.Write(Screen());
+        }
+
+        // What the app's code throws on the main thread would close it on a phone; here it is printed.
+        bool RunOne(TimeSpan timeout)
+        {
+            try
+            {
+                return looper.RunOne(timeout);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("crash: " + (ex.InnerException ?? ex).Message);
+                return true;
+            }
         }
 
         static Page Leaf(Page page) =>
