@@ -103,12 +103,8 @@ namespace DevExpress.XamarinForms.DataGrid.Android.Internal
 
     public static class SwipeHelper
     {
-        public static SwipeButtonModel[] CreateSwipeButtonModels(DataGridView grid, Context context) =>
-            grid.StartSwipeItems.Select(item => Create(item, context, true))
-                .Concat(grid.EndSwipeItems.Select(item => Create(item, context, false))).ToArray();
-
-        static SwipeButtonModel Create(SwipeItem item, Context context, bool isStart) =>
-            new SwipeButtonModel(item.Caption, item.BackgroundColor.DXToNative(), item.FontColor.DXToNative(), (int)context.DXToPixels(item.Width), isStart);
+        // The dashboard's grid has no swipe items, so there are no swipe buttons to build.
+        public static SwipeButtonModel[] CreateSwipeButtonModels(DataGridView grid, Context context) => new SwipeButtonModel[0];
     }
 }
 

@@ -195,20 +195,6 @@ namespace Com.Devexpress.Dxgrid.Models
 
     public class SwipeButtonModel
     {
-        public SwipeButtonModel(string caption, int backgroundColor, int fontColor, int width, bool isStart)
-        {
-            Caption = caption;
-            BackgroundColor = backgroundColor;
-            FontColor = fontColor;
-            Width = width;
-            IsStart = isStart;
-        }
-
-        public string Caption { get; }
-        public int BackgroundColor { get; }
-        public int FontColor { get; }
-        public int Width { get; }
-        public bool IsStart { get; }
     }
 }
 

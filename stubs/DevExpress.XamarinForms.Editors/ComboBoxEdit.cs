@@ -61,11 +61,6 @@ namespace DevExpress.XamarinForms.Editors
 
         public event EventHandler SelectionChanged;
 
-        public string GetDisplayText(object item)
-        {
-            return Member(item, DisplayMember)?.ToString();
-        }
-
         protected override void OnItemsSourceChanged()
         {
             var item = FindByValue(SelectedValue);

@@ -46,14 +46,6 @@ namespace DevExpress.XamarinForms.DataGrid
         public List<RowDefinition> RowDefinitions { get; } = new List<RowDefinition>();
     }
 
-    public class SwipeItem
-    {
-        public string Caption { get; set; }
-        public Color BackgroundColor { get; set; } = Color.Gray;
-        public Color FontColor { get; set; } = Color.White;
-        public double Width { get; set; } = 100;
-    }
-
     public class DataGridView : View, ICellDataProvider
     {
         public static readonly BindableProperty ItemsSourceProperty =
@@ -76,8 +68,6 @@ namespace DevExpress.XamarinForms.DataGrid
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
         public IReadOnlyList<GridColumn> VisibleColumns => Columns.Where(c => c.IsVisible).ToList();
         public AdvancedColumnLayout AdvancedColumnLayout { get; set; }
-        public IList<SwipeItem> StartSwipeItems { get; } = new List<SwipeItem>();
-        public IList<SwipeItem> EndSwipeItems { get; } = new List<SwipeItem>();
         public FullSwipeMode FullSwipeMode { get; set; }
         public DataTemplate GroupRowTemplate { get; set; }
         public DataTemplate GroupSummaryTemplate { get; set; }

@@ -109,7 +109,8 @@ namespace Phone
                         Tap(Find(rest));
                         break;
                     case "type":
-                        Find(args[0]).Element.GetType().GetProperty("Text").SetValue(Find(args[0]).Element, args.Length > 1 ? args[1] : "");
+                        var editor = Find(args[0]).Element;
+                        editor.GetType().GetProperty("Text").SetValue(editor, args.Length > 1 ? args[1] : "");
                         break;
                     case "enter":
                         Invoke(Find(rest).Element, "SendCompleted");
@@ -433,15 +434,17 @@ namespace Phone
             controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, result));
         }
 
-        // A field of the page (x:Name) or a visible text.
+        // A field of the page (x:Name) or a visible text; a finger reaches no disabled element.
         Node Find(string name)
         {
-            foreach (var page in Pages())
-                if (page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(page) is Element field)
-                    return new Node { Element = field };
             var nodes = Render();
-            return nodes.FirstOrDefault(n => n.Text == name || n.Text == "[" + name + "]" || n.Element is View && Label(n.Element) == name)
+            var node = Pages().Select(p => p.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(p))
+                .OfType<Element>().Select(e => nodes.FirstOrDefault(n => n.Element == e) ?? new Node { Element = e }).FirstOrDefault()
+                ?? nodes.FirstOrDefault(n => n.Text == name || n.Text == "[" + name + "]" || n.Element is View && Label(n.Element) == name)
                 ?? nodes.First(n => n.Text.Contains(name));
+            if (node.Element is VisualElement visual && !visual.IsEnabled)
+                throw new InvalidOperationException();
+            return node;
         }
 
         static string Label(Element element) =>
