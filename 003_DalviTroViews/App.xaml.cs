@@ -11,7 +11,10 @@ namespace DalviTro
             InitializeComponent();
             DependencyService.Register<INavigationService, NavigationService>();
             DependencyService.Register<MockDataStore>();
-            MainPage = new NavigationPage(new LoginPage());
+            // The login page may log in by itself from its constructor and replace MainPage, so it is pushed after MainPage is set.
+            var navigation = new NavigationPage();
+            MainPage = navigation;
+            navigation.PushAsync(new LoginPage());
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Phone
     {
         static readonly StringBuilder log = new StringBuilder();
         static readonly HttpClient client = new HttpClient();
-        static readonly PropertyInfo innerEffect = typeof(RoutingEffect).GetProperty("Inner", BindingFlags.Instance | BindingFlags.NonPublic);
+        static readonly FieldInfo innerEffect = typeof(RoutingEffect).GetField("Inner", BindingFlags.Instance | BindingFlags.NonPublic);
         static Dictionary<string, Type> exportedEffects;
 
         readonly Looper looper = Looper.MainLooper;
@@ -79,6 +79,7 @@ namespace Phone
             var activity = Activator.CreateInstance(launcher);
             launcher.GetMethod("OnCreate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(activity, new object[] { null });
             Settle();
+            Console.Write(Screen());
             return Printed(mark);
         }
 
@@ -94,9 +95,12 @@ namespace Phone
             }
         }
 
+        // The calling thread is the app's main thread; what was done to the app since the last command comes on screen first.
         public string Run(string command)
         {
             var mark = Mark;
+            looper.Prepare();
+            Settle();
             Console.WriteLine("> " + command);
             var words = command.Split(' ', 2);
             var rest = words.Length > 1 ? words[1] : "";
@@ -147,11 +151,12 @@ namespace Phone
                         break;
                 }
             }
-            catch (Exception ex) when (ex is InvalidOperationException || ex is NullReferenceException || ex is FormatException || ex is ArgumentOutOfRangeException)
+            catch (Exception ex) when (ex is InvalidOperationException || ex is InvalidCastException || ex is NullReferenceException || ex is FormatException || ex is ArgumentOutOfRangeException)
             {
                 Console.WriteLine("cannot: " + command);
             }
             Settle();
+            Console.Write(Screen());
             return Printed(mark);
         }
 
@@ -171,7 +176,6 @@ namespace Phone
                     break;
                 RunOne(TimeSpan.FromMilliseconds(50));
             }
-            Console.Write(Screen());
         }
 
         // What the app's code throws on the main thread would close it on a phone; here it is printed.
