@@ -155,6 +155,10 @@ namespace Phone
             {
                 Console.WriteLine("cannot: " + command);
             }
+            catch (TargetInvocationException ex)
+            {
+                Console.WriteLine("crash: " + ex.InnerException.Message);
+            }
             Settle();
             Console.Write(Screen());
             return Printed(mark);
