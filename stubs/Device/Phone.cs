@@ -283,6 +283,9 @@ namespace Phone
                 case SimpleButton button:
                     Add("[" + button.Text + "]");
                     return;
+                case ImageButton button when button.Source is FileImageSource file:
+                    Add("[" + file.File + "]");
+                    return;
                 case ComboBoxEdit combo:
                     var items = combo.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
                     Add($"{combo.LabelText}: {Member(combo.SelectedItem, combo.DisplayMember)} ({items.Count} items)");

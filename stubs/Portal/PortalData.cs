@@ -52,7 +52,7 @@ namespace Portal
         List<Bill> Bills(string cno) => bills.Where(b => b.cno == cno).OrderBy(b => b.billDate).ToList();
         static DateTime Start(Consumer c, List<Bill> bs, int i) => i > 0 ? bs[i - 1].billDate : bs[i].billDate.AddMonths(c.cycle == 5 ? -1 : -2);
 
-        public string Api(string tag, Func<string, string> f)
+        public string Api(string tag, Func<string, string> f, string self)
         {
             lock (this)
             {
@@ -66,7 +66,7 @@ namespace Portal
                         var found = users.FirstOrDefault(u => u.mobile == f("mobile") && u.password == f("password"));
                         return found == null ? "User not found" : J(found);
                     case "getBanners":
-                        return J(banners.Select(b => new { bannerURL = b }));
+                        return J(banners.Select(b => new { bannerURL = self + "/EBill/PortalAppAPI/Banners/" + b }));
                     case "getConsGroup":
                         return J(links.Where(l => l.parent == cno).OrderBy(l => l.cno != cno).Select(l => new { consumerNo = l.cno, consumerName = Cons(l.cno).consumer_name, ConsumerType = l.cno == cno ? "Parent" : "Child", l.cname }));
                     case "getProfile":
@@ -93,7 +93,7 @@ namespace Portal
                         if (bs.Count == 0)
                             return "Details Not Found";
                         var last = bs.Last();
-                        return J(new { BillAmount = M(last.amount), billperiod = D(Start(c, bs, bs.Count - 1)) + " to " + D(last.billDate), ConsumerNo = cno, ConsumerName = c.consumer_name, HP = c.hp_kv, SD = M(c.sd), BillDate = D(last.billDate), DueDate = D(last.dueDate), PresentReading = last.present.ToString(), PastReading = last.past.ToString(), ReadingDifference = (last.present - last.past).ToString() });
+                        return J(new { BillAmount = M(last.amount), billperiod = D(Start(c, bs, bs.Count - 1)) + " to " + D(last.billDate), ConsumerNo = cno, ConsumerName = c.consumer_name, HP = c.hp_kv, SD = M(c.sd), BillDate = D(last.billDate), DueDate = D(last.dueDate), PresentReading = last.present.ToString(), PastReading = last.past.ToString(), ReadingDifference = last.units.ToString() });
                     case "getPaymentHistory":
                         var pay = payments.Where(p => p.cno == cno).OrderBy(p => p.paiddate).LastOrDefault();
                         return pay == null ? "Details Not Found" : J(new { name = c.consumer_name, date = D(pay.paiddate), amount = M(pay.paidamount), mode = Modes[pay.paymode] });

@@ -25,6 +25,10 @@ namespace Portal
             + "name, mobile number and e-mail id only to show your bills, payments and complaints and to send you one-time passwords.</p>"
             + "<p>We share them with no one except as the law requires.</p></body></html>";
 
+        // The banner art is missing: every banner is a blank 1x1 white GIF (two-colour table, LZW codes clear, 0, end).
+        static readonly byte[] Blank = { (byte)'G', (byte)'I', (byte)'F', (byte)'8', (byte)'9', (byte)'a', 1, 0, 1, 0, 0x80, 0, 0,
+            0xFF, 0xFF, 0xFF, 0, 0, 0, 0x2C, 0, 0, 0, 0, 1, 0, 1, 0, 0, 2, 2, 0x44, 0x01, 0, 0x3B };
+
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
@@ -38,7 +42,7 @@ namespace Portal
             app.MapPost("/PortalAppAPI/AppAPI.php", async ctx =>
             {
                 var form = await ctx.Request.ReadFormAsync();
-                await Html(ctx, data.Api(form["tag"], k => form[k].ToString()));
+                await Html(ctx, data.Api(form["tag"], k => form[k].ToString(), ctx.Request.Scheme + "://" + ctx.Request.Host));
             });
             app.MapGet("/genratePDF", ctx =>
             {
@@ -46,6 +50,16 @@ namespace Portal
                 return Html(ctx, data.Generate(q["tag"], k => q[k].ToString().Trim(), (file, pdf) => files[file] = pdf));
             });
             app.MapGet("/EBill/PortalAppAPI/PrivacyPolicy/PrivacyPolicy.htm", ctx => Html(ctx, Privacy));
+            app.MapGet("/EBill/PortalAppAPI/Banners/{file}", ctx =>
+            {
+                if (!data.banners.Contains(ctx.Request.RouteValues["file"] as string))
+                {
+                    ctx.Response.StatusCode = 404;
+                    return Task.CompletedTask;
+                }
+                ctx.Response.ContentType = "image/gif";
+                return ctx.Response.Body.WriteAsync(Blank, 0, Blank.Length);
+            });
             app.MapGet("/EBill/PortalAppAPI/{folder}/{file}", ctx =>
             {
                 if (!files.TryGetValue(ctx.Request.RouteValues["folder"] + "/" + ctx.Request.RouteValues["file"], out var pdf))

@@ -69,7 +69,7 @@ namespace DalviTro.Tests
         {
             var screen = LogIn();
 
-            Assert.Contains("image: https://portal.example:8085/EBill/PortalAppAPI/Banners/save-energy.jpg", screen);
+            Assert.Contains("image: " + Url + "/EBill/PortalAppAPI/Banners/save-energy.jpg", screen);
             Assert.Contains(Ramesh, screen);
             Assert.Contains("Sunita Ramesh Patel [ 24110000102 ] | 05-12-2026 | 20-12-2026 | ₹. 1455.50 | 184 | 2.0 KW | ₹. 2500.00", screen);
             Assert.Contains("Patel Agro Works [ 24110000103 ] | 10-12-2026 | 30-12-2026 | ₹. 1850.00 | 1125 | 7.5 HP | ₹. 4000.00", screen);
@@ -145,8 +145,8 @@ namespace DalviTro.Tests
             LogIn();
             Run("tap No Power ?");
 
-            Assert.Contains("toast: Complaint registered successfully. Complaint No : 1003", Run("tap btn_nopower", "yes"));
-            Assert.Contains("toast: Complaint already inprocess or open. Please wait for close.", Run("tap btn_lowvoltage", "yes"));
+            Assert.Contains("toast: Complaint registered successfully. Complaint No : 1003", Run("tap nopower_banner", "yes"));
+            Assert.Contains("toast: Complaint already inprocess or open. Please wait for close.", Run("tap lowvoltage_banner", "yes"));
         }
 
         [Fact]

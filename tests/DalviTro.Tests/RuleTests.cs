@@ -52,6 +52,7 @@ namespace DalviTro.Tests
             Assert.Contains("24110000103", screen);
             Assert.DoesNotContain("Present Reading", screen);
             Assert.DoesNotContain("Past Reading", screen);
+            Assert.Contains("Total Consumption\n1125", screen);
         }
 
         [Fact]
