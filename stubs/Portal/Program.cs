@@ -1,6 +1,7 @@
 // Stand-in for the electricity company's portal server (not reachable from here): starts the portal on 127.0.0.1:8085 or --urls / PORTAL_URLS.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -51,31 +52,26 @@ namespace Portal
             });
             app.MapGet("/EBill/PortalAppAPI/PrivacyPolicy/PrivacyPolicy.htm", ctx => Html(ctx, Privacy));
             app.MapGet("/EBill/PortalAppAPI/Banners/{file}", ctx =>
-            {
-                if (!data.banners.Contains(ctx.Request.RouteValues["file"] as string))
-                {
-                    ctx.Response.StatusCode = 404;
-                    return Task.CompletedTask;
-                }
-                ctx.Response.ContentType = "image/gif";
-                return ctx.Response.Body.WriteAsync(Blank, 0, Blank.Length);
-            });
+                Send(ctx, data.banners.Contains(ctx.Request.RouteValues["file"] as string) ? Blank : null, "image/gif"));
             app.MapGet("/EBill/PortalAppAPI/{folder}/{file}", ctx =>
-            {
-                if (!files.TryGetValue(ctx.Request.RouteValues["folder"] + "/" + ctx.Request.RouteValues["file"], out var pdf))
-                {
-                    ctx.Response.StatusCode = 404;
-                    return Task.CompletedTask;
-                }
-                ctx.Response.ContentType = "application/pdf";
-                return ctx.Response.Body.WriteAsync(pdf, 0, pdf.Length);
-            });
+                Send(ctx, files.GetValueOrDefault(ctx.Request.RouteValues["folder"] + "/" + ctx.Request.RouteValues["file"]), "application/pdf"));
             app.MapGet("/paytm/QuickPay1.php", ctx =>
             {
                 var q = ctx.Request.Query;
                 return Html(ctx, data.QuickPay(q["consnumber"], q["email"], q["mobile"]));
             });
             return app;
+        }
+
+        static Task Send(HttpContext ctx, byte[] body, string type)
+        {
+            if (body == null)
+            {
+                ctx.Response.StatusCode = 404;
+                return Task.CompletedTask;
+            }
+            ctx.Response.ContentType = type;
+            return ctx.Response.Body.WriteAsync(body, 0, body.Length);
         }
 
         static Task Html(HttpContext ctx, string body)
