@@ -20,9 +20,9 @@ namespace HttpRequestUrl
             try
             {
                 WebRequest request = WebRequest.Create(url);
-                WebResponse response = request.GetResponse();
+                using WebResponse response = request.GetResponse();
 
-                StreamReader Reader = new StreamReader(response.GetResponseStream());
+                using StreamReader Reader = new StreamReader(response.GetResponseStream());
                 recvStr = Reader.ReadToEnd();
 
                 Reader.Close();

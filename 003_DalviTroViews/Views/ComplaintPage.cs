@@ -43,8 +43,15 @@ namespace DalviTro.Views
             ClassRestHTTP http = new ClassRestHTTP();
             Dictionary<string, string> post = new Dictionary<string, string>
             { { "tag", "getComplaintList" }, { "cno", Settings.SelectedConsumerNo } };
-            string s = await http.GetConnect(post);
-            collectionComplaint.ItemsSource = JsonConvert.DeserializeObject<List<Compaint>>(s);
+            try
+            {
+                string s = await http.GetConnect(post);
+                collectionComplaint.ItemsSource = JsonConvert.DeserializeObject<List<Compaint>>(s);
+            }
+            catch
+            {
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Complaints.");
+            }
         }
     }
 }

@@ -48,20 +48,27 @@ namespace DalviTro.Views
             Dictionary<string, string> post = new Dictionary<string, string>
             { { "tag", "getBanners" }
             };
-            string s = await muc.GetConnect(post);
-            List<ClassBanner> bannerImg = JsonConvert.DeserializeObject<List<ClassBanner>>(s);
-            List<string> images = new List<string>();
-            for (int i = 0; i < bannerImg.Count; i++)
+            try
             {
-                images.Add(bannerImg[i].bannerURL.ToString());
+                string s = await muc.GetConnect(post);
+                List<ClassBanner> bannerImg = JsonConvert.DeserializeObject<List<ClassBanner>>(s);
+                List<string> images = new List<string>();
+                for (int i = 0; i < bannerImg.Count; i++)
+                {
+                    images.Add(bannerImg[i].bannerURL.ToString());
+                }
+                MainCarouselView.ItemsSource = images;
+                Device.StartTimer(TimeSpan.FromSeconds(5), () =>
+                {
+                    if (images.Count > 0)
+                        MainCarouselView.Position = (MainCarouselView.Position + 1) % images.Count;
+                    return true;
+                });
             }
-            MainCarouselView.ItemsSource = images;
-            Device.StartTimer(TimeSpan.FromSeconds(5), () =>
+            catch
             {
-                if (images.Count > 0)
-                    MainCarouselView.Position = (MainCarouselView.Position + 1) % images.Count;
-                return true;
-            });
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Banners.");
+            }
         }
         protected override void OnAppearing()
         {
@@ -73,47 +80,51 @@ namespace DalviTro.Views
             ClassRestHTTP muc = new ClassRestHTTP();
             Dictionary<string, string> post = new Dictionary<string, string>
             {   { "tag", "getConsGroup" }, { "cno", Settings.ConsumerNo }  };
-            string s = await muc.GetConnect(post);
-
-            List<Person> data = JsonConvert.DeserializeObject<List<Person>>(s);
-            if (data.Count == 0)
+            try
             {
-                Dictionary<string, string> postP = new Dictionary<string, string>
-                { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo } };
+                string s = await muc.GetConnect(post);
 
-                s = await muc.GetConnect(postP);
-                var ser1 = new { message = "", success = "", consumerNo = "", consuerName = "", bpNo = "", consAddress = "" };
-                var users = JsonConvert.DeserializeAnonymousType(s, ser1);
+                List<Person> data = JsonConvert.DeserializeObject<List<Person>>(s);
+                if (data.Count == 0)
+                {
+                    Dictionary<string, string> postP = new Dictionary<string, string>
+                    { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo } };
+
+                    s = await muc.GetConnect(postP);
+                    var ser1 = new { message = "", success = "", consumerNo = "", consuerName = "", bpNo = "", consAddress = "" };
+                    var users = JsonConvert.DeserializeAnonymousType(s, ser1);
 
 
 
-                string consNo = users.consumerNo;
-                string consName = users.consuerName;
+                    string consNo = users.consumerNo;
+                    string consName = users.consuerName;
 
-                Dictionary<string, string> postC = new Dictionary<string, string>
-                { { "tag", "AddConsumerToGroup" }, { "cno",  consNo},   { "cno_name", consName.Replace("'","").Replace(",","") }, { "cno_parent",  consNo } };
-                await muc.GetConnect(postC);
-                getConsumerGroup();
+                    Dictionary<string, string> postC = new Dictionary<string, string>
+                    { { "tag", "AddConsumerToGroup" }, { "cno",  consNo},   { "cno_name", consName.Replace("'","").Replace(",","") }, { "cno_parent",  consNo } };
+                    if (await muc.GetConnect(postC) == "Consumer added successfully")
+                        getConsumerGroup();
+                }
+                else
+                {
+                    List<Person> p2 = new List<Person>();
+                    p2.AddRange(data);
+                    txtAccount.ItemsSource = p2;
+                }
+                string conslist = "";
+                foreach (Person pp in data)
+                {
+                    conslist = conslist + "'" + pp.consumerNo + "',";
+                }
+                if (conslist.Length > 0)
+                {
+                    conslist = conslist.Remove(conslist.Length - 1, 1);
+                    loadLatestBillingMultiple(conslist);
+                }
             }
-            else
+            catch
             {
-                List<Person> p2 = new List<Person>();
-                p2.AddRange(data);
-                txtAccount.ItemsSource = p2;
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Consumer Group.");
             }
-            string conslist = "";
-            foreach (Person pp in data)
-            {
-                conslist = conslist + "'" + pp.consumerNo + "',";
-            }
-            if (conslist.Length > 0)
-            {
-                conslist = conslist.Remove(conslist.Length - 1, 1);
-                loadLatestBillingMultiple(conslist);
-            }
-
-
-
         }
 
         public async void loadLatestBillingMultiple(string conslist)

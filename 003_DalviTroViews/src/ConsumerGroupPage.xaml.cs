@@ -34,30 +34,37 @@ namespace DalviTro.Views
                     { "tag", "getConsGroup" },
                     { "cno", Settings.ConsumerNo }
                 };
-            List<Person> incomingData = JsonConvert.DeserializeObject<List<Person>>(await restHTTPClass.GetConnect(Para));
-            List<Person> people = new List<Person>();
-
-            for (int i = 0; i < incomingData.Count; i++)
+            try
             {
-                if(i==0)
+                List<Person> incomingData = JsonConvert.DeserializeObject<List<Person>>(await restHTTPClass.GetConnect(Para));
+                List<Person> people = new List<Person>();
+
+                for (int i = 0; i < incomingData.Count; i++)
                 {
-                    txtconsumerNoD.Text = incomingData[i].consumerNo;
-                    txtconsumerNameD.Text = incomingData[i].cname;
-                    txtConsumerTypeD.Text = incomingData[i].ConsumerType + " Consumer";
+                    if(i==0)
+                    {
+                        txtconsumerNoD.Text = incomingData[i].consumerNo;
+                        txtconsumerNameD.Text = incomingData[i].cname;
+                        txtConsumerTypeD.Text = incomingData[i].ConsumerType + " Consumer";
+                    }
+                    else
+                    {
+                        people.Add(
+                         new Person
+                         {
+                             consumerNo = incomingData[i].consumerNo,
+                             consumerName = incomingData[i].cname,
+                             ConsumerType=incomingData[i].ConsumerType + " Consumer",
+                             image = "ic_chield"
+                         });
+                    }
                 }
-                else
-                {
-                    people.Add(
-                     new Person
-                     {
-                         consumerNo = incomingData[i].consumerNo,
-                         consumerName = incomingData[i].cname,
-                         ConsumerType=incomingData[i].ConsumerType + " Consumer",
-                         image = "ic_chield"
-                     });
-                }
+                collectionConsumerList.ItemsSource = people;
             }
-            collectionConsumerList.ItemsSource = people;
+            catch
+            {
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Consumer Group.");
+            }
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;
@@ -142,8 +149,8 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
             mpin = RandomNumber();
 
-            string URL = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp="+ mpin.ToString() + "&emailid=" + Settings.EmailID + "&mobile=" + Settings.Mobileno;
-            await client.GetAsync(URL, HttpCompletionOption.ResponseHeadersRead);
+            string URL = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp="+ mpin.ToString() + "&emailid=" + Uri.EscapeDataString(Settings.EmailID) + "&mobile=" + Settings.Mobileno;
+            using var response = await client.GetAsync(URL, HttpCompletionOption.ResponseHeadersRead);
 
             DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Registered Mobile & Email Id.");
 
@@ -219,6 +226,8 @@ namespace DalviTro.Views
 
         private async void collectionConsumerList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.CurrentSelection.Count == 0)
+                return;
             activityIndicatior.IsEnabled = true;
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
@@ -239,6 +248,7 @@ namespace DalviTro.Views
                     getConsumerGroup();
                 }
             }
+            collectionConsumerList.SelectedItem = null;
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;

@@ -27,13 +27,20 @@ namespace DalviTro.Views
                 {"tag","getOfficeLocation" },
                 {"cno",Settings.SelectedConsumerNo },
             };
-            var contactdetail = await api.GetConnect(param);
-            var template = new { subdiv_name = "", subdiv_address = "", subdiv_contactno = "", subdiv_emailid = "" };
-            var json_data = JsonConvert.DeserializeAnonymousType(contactdetail, template);
-            txtofficeName.Text = json_data.subdiv_name.ToString()+" Subdivision";
-            txtofficeAddress.Text = json_data.subdiv_address;
-            txtEmailID.Text = json_data.subdiv_emailid;
-            txtContactNo.Text = json_data.subdiv_contactno;
+            try
+            {
+                var contactdetail = await api.GetConnect(param);
+                var template = new { subdiv_name = "", subdiv_address = "", subdiv_contactno = "", subdiv_emailid = "" };
+                var json_data = JsonConvert.DeserializeAnonymousType(contactdetail, template);
+                txtofficeName.Text = json_data.subdiv_name.ToString()+" Subdivision";
+                txtofficeAddress.Text = json_data.subdiv_address;
+                txtEmailID.Text = json_data.subdiv_emailid;
+                txtContactNo.Text = json_data.subdiv_contactno;
+            }
+            catch
+            {
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Office Details.");
+            }
         }
     }
 }

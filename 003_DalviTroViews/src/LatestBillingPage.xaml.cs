@@ -56,49 +56,56 @@ namespace DalviTro.Views
 
             ClassRestHTTP getvalue = new ClassRestHTTP();
             Dictionary<string, string> postData1 = new Dictionary<string, string> { { "tag", "getLatestBillingDetails" }, { "cno", consumerno } };
-            var latestBillJson = await getvalue.GetConnect(postData1);
-
-            var Latestbilldetails = new { BillAmount = "", billperiod = "", ConsumerNo = "", ConsumerName = "", HP = "", SD = "", BillDate = "", DueDate = "", PresentReading = "", PastReading = "", ReadingDifference = "" };
-            var lBill = JsonConvert.DeserializeAnonymousType(latestBillJson, Latestbilldetails);
-            txtamount.Text = "₹ " + lBill.BillAmount;
-            txtbillPeriod.Text = lBill.billperiod;
-            txtcosumerNO.Text = lBill.ConsumerNo;
-            txtConsuermName.Text = lBill.ConsumerName;
-            txtHp.Text = lBill.HP;
-            txtSD.Text = lBill.SD;
-            txtBillDate.Text = lBill.BillDate;
-            txtDueDate.Text = lBill.DueDate;
-            txtPresentRD.Text = lBill.PresentReading;
-            txtPastRD.Text = lBill.PastReading;
-            txtconsumtion.Text = lBill.ReadingDifference;
-
-            if(lBill.PresentReading == "0" && Convert.ToInt32(lBill.PastReading) == 0)
-            {
-                txtPresentRD.IsVisible = false;
-                lblPresentRD.IsVisible = false;
-                lblPastRD.IsVisible = false;
-                txtPastRD.IsVisible = false;
-            }
-            
-
             try
             {
-                Dictionary<string, string> postData2 = new Dictionary<string, string> { { "tag", "getPaymentHistory" }, { "cno", txtcosumerNO.Text } };
-                var lastPaymentDetails = await getvalue.GetConnect(postData2);
+                var latestBillJson = await getvalue.GetConnect(postData1);
 
-                var LastPaymentdetails = new { name="",date="",amount="",mode=""};
-                var lPayment = JsonConvert.DeserializeAnonymousType(lastPaymentDetails, LastPaymentdetails);
-                txt_payemt_name.Text = lPayment.name;
-                txt_payemt_amount.Text = lPayment.amount;
-                txt_payemt_date.Text = lPayment.date;
-                txt_payemt_mode.Text = lPayment.mode;
+                var Latestbilldetails = new { BillAmount = "", billperiod = "", ConsumerNo = "", ConsumerName = "", HP = "", SD = "", BillDate = "", DueDate = "", PresentReading = "", PastReading = "", ReadingDifference = "" };
+                var lBill = JsonConvert.DeserializeAnonymousType(latestBillJson, Latestbilldetails);
+                txtamount.Text = "₹ " + lBill.BillAmount;
+                txtbillPeriod.Text = lBill.billperiod;
+                txtcosumerNO.Text = lBill.ConsumerNo;
+                txtConsuermName.Text = lBill.ConsumerName;
+                txtHp.Text = lBill.HP;
+                txtSD.Text = lBill.SD;
+                txtBillDate.Text = lBill.BillDate;
+                txtDueDate.Text = lBill.DueDate;
+                txtPresentRD.Text = lBill.PresentReading;
+                txtPastRD.Text = lBill.PastReading;
+                txtconsumtion.Text = lBill.ReadingDifference;
+
+                if(lBill.PresentReading == "0" && int.TryParse(lBill.PastReading, out int pastReading) && pastReading == 0)
+                {
+                    txtPresentRD.IsVisible = false;
+                    lblPresentRD.IsVisible = false;
+                    lblPastRD.IsVisible = false;
+                    txtPastRD.IsVisible = false;
+                }
+
+
+                try
+                {
+                    Dictionary<string, string> postData2 = new Dictionary<string, string> { { "tag", "getPaymentHistory" }, { "cno", txtcosumerNO.Text } };
+                    var lastPaymentDetails = await getvalue.GetConnect(postData2);
+
+                    var LastPaymentdetails = new { name="",date="",amount="",mode=""};
+                    var lPayment = JsonConvert.DeserializeAnonymousType(lastPaymentDetails, LastPaymentdetails);
+                    txt_payemt_name.Text = lPayment.name;
+                    txt_payemt_amount.Text = lPayment.amount;
+                    txt_payemt_date.Text = lPayment.date;
+                    txt_payemt_mode.Text = lPayment.mode;
+                }
+                catch(Exception e)
+                {
+                    DependencyService.Get<IMessage>().Longtime("Getting Error while fetching Payment Details");
+                }
+
+                await LoadChartAsync();
             }
-            catch(Exception e)
+            catch
             {
-                DependencyService.Get<IMessage>().Longtime("Getting Error while fetching Payment Details");
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Latest Billing Information.");
             }
-
-            await LoadChartAsync();
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;
@@ -109,7 +116,7 @@ namespace DalviTro.Views
         {
            
             var quickpay_url = $"{ClassRestHTTP.Portal + "/paytm/QuickPay1.php?consnumber="}{txtcosumerNO.Text}" +
-                $"{ "&email=" }{Settings.EmailID}{"&mobile="}{Settings.Mobileno}";
+                $"{ "&email=" }{Uri.EscapeDataString(Settings.EmailID)}{"&mobile="}{Settings.Mobileno}";
             await Navigation.PushAsync(new BrowserPage(quickpay_url, "Quick Payment", txtcosumerNO.Text));
         }
 
@@ -120,13 +127,16 @@ namespace DalviTro.Views
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
             var url = ClassRestHTTP.Portal + $"/genratePDF?tag=getpdf&cno={txtcosumerNO.Text}";
-            await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
+            using var response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
             string ss = String.Format(ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/{0}.pdf", txtcosumerNO.Text);
             
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;
-            Device.OpenUri(new Uri(ss));
+            if (response.IsSuccessStatusCode)
+                Device.OpenUri(new Uri(ss));
+            else
+                DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
 
         }
 

@@ -102,40 +102,46 @@ namespace DalviTro.Views
 
                     };
 
-                var content = new FormUrlEncodedContent(values);
-                var response = await client.PostAsync(URL, content);
-                var result = await response.Content.ReadAsStringAsync();
+                try
+                {
+                    var content = new FormUrlEncodedContent(values);
+                    var response = await client.PostAsync(URL, content);
+                    var result = await response.Content.ReadAsStringAsync();
 
 
-                if (result == "User not found")
+                    if (result == "User not found")
+                    {
+                        activityIndicatior.IsEnabled = false;
+                        activityIndicatior.IsRunning = false;
+                        activityIndicatior.IsVisible = false;
+                        lblmsg.Text = "Invalid Mobile No or Password";
+                        lblmsg.IsVisible = true;
+                    }
+
+                    else
+                    {
+
+                        var definition = new { mobile = "", password = "", consumerNo = "", emailid = "" };
+
+                        var resultObject = JsonConvert.DeserializeAnonymousType(result, definition);
+
+                        Settings.Mobileno = resultObject.mobile;
+                        Settings.Password = resultObject.password;
+                        Settings.ConsumerNo = resultObject.consumerNo;
+                        Settings.EmailID = resultObject.emailid;
+
+                        var mainVm = Xamarin.Forms.DependencyService.Get<INavigationService>();
+                        await mainVm.NavigateToAsync<MainViewModel>();
+
+                    }
+                }
+                catch
                 {
                     activityIndicatior.IsEnabled = false;
                     activityIndicatior.IsRunning = false;
                     activityIndicatior.IsVisible = false;
-                    lblmsg.Text = "Invalid Mobile No or Password";
-                    lblmsg.IsVisible = true;
+                    DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
                 }
-
-                else
-                {
-
-                    var definition = new { mobile = "", password = "", consumerNo = "", emailid = "" };
-
-                    var resultObject = JsonConvert.DeserializeAnonymousType(result, definition);
-
-                    Settings.Mobileno = resultObject.mobile;
-                    Settings.Password = resultObject.password;
-                    Settings.ConsumerNo = resultObject.consumerNo;
-                    Settings.EmailID = resultObject.emailid;
-
-                    var mainVm = Xamarin.Forms.DependencyService.Get<INavigationService>();
-                    await mainVm.NavigateToAsync<MainViewModel>();
-
-                }
-
-
-
-
             }
             else
             {

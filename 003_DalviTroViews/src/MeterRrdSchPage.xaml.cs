@@ -25,30 +25,36 @@ namespace DalviTro.Views
             myHttpData.Add("tag", "getMeterReadingSch");
             myHttpData.Add("cno", Settings.SelectedConsumerNo);
 
-            var val = await oObj.GetConnect(myHttpData);
-            var definition = new { @billdate = "", @cycle = "" };
-            var result = JsonConvert.DeserializeAnonymousType(val, definition);
-
-            DateTime dt = Convert.ToDateTime(result.billdate);
-
-            DateTime fromdate;
-            DateTime todate;
-            if (Convert.ToInt32(result.cycle) == 5)
+            try
             {
-                fromdate = dt.AddDays(30).AddDays(-3);
-                todate = dt.AddDays(30).AddDays(3);
+                var val = await oObj.GetConnect(myHttpData);
+                var definition = new { @billdate = "", @cycle = "" };
+                var result = JsonConvert.DeserializeAnonymousType(val, definition);
+
+                DateTime dt = Convert.ToDateTime(result.billdate);
+
+                DateTime fromdate;
+                DateTime todate;
+                if (Convert.ToInt32(result.cycle) == 5)
+                {
+                    fromdate = dt.AddDays(30).AddDays(-3);
+                    todate = dt.AddDays(30).AddDays(3);
+                }
+                else
+                {
+                    fromdate = dt.AddDays(60).AddDays(-5);
+                    todate = dt.AddDays(60).AddDays(5); 
+                }
+
+
+
+                txtlastReading.Text = "Your Last Meter Reading Was Done On Dated : " + dt.ToString("dd-MM-yyyy");
+                txtfromdate.Text = fromdate.ToString("dd-MM-yyyy") + " to " + todate.ToString("dd-MM-yyyy");
             }
-            else
+            catch
             {
-                fromdate = dt.AddDays(60).AddDays(-5);
-                todate = dt.AddDays(60).AddDays(5); 
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Meter Reading Schedule.");
             }
-            
-
-
-            txtlastReading.Text = "Your Last Meter Reading Was Done On Dated : " + dt.ToString("dd-MM-yyyy");
-            txtfromdate.Text = fromdate.ToString("dd-MM-yyyy") + " to " + todate.ToString("dd-MM-yyyy");
-
 
             activityIndicatior.IsEnabled = activityIndicatior.IsRunning = activityIndicatior.IsVisible = false;
         }

@@ -98,25 +98,32 @@ namespace DalviTro.Views
                 activityIndicatior.IsRunning = true;
                 activityIndicatior.IsVisible = true;
 
-                var HTTPOBJ = await http.GetConnect(FORMDATA);
-                var definition = new { consumer_name = "", address1 = "", address2 = "", circle_name = "", division_name = "", subdivision_name = "" };
-                var ConsumerList = JsonConvert.DeserializeAnonymousType(HTTPOBJ, definition);
+                try
                 {
-                    txtconsumername.Text = ConsumerList.consumer_name;
-                    txtAddress1.Text = ConsumerList.address1;
-                    txtAddress2.Text = ConsumerList.address2;
-                    consumer_name = ConsumerList.consumer_name;
-                    address1 = ConsumerList.address1;
-                    address2 = ConsumerList.address2;
-                    circle_name = ConsumerList.circle_name;
-                    division_name = ConsumerList.division_name;
-                    subdivision_name = ConsumerList.subdivision_name;
-                    txtconsumername.IsVisible = true;
-                    txtAddress1.IsVisible = true;
-                    txtAddress2.IsVisible = true;
+                    var HTTPOBJ = await http.GetConnect(FORMDATA);
+                    var definition = new { consumer_name = "", address1 = "", address2 = "", circle_name = "", division_name = "", subdivision_name = "" };
+                    var ConsumerList = JsonConvert.DeserializeAnonymousType(HTTPOBJ, definition);
+                    {
+                        txtconsumername.Text = ConsumerList.consumer_name;
+                        txtAddress1.Text = ConsumerList.address1;
+                        txtAddress2.Text = ConsumerList.address2;
+                        consumer_name = ConsumerList.consumer_name;
+                        address1 = ConsumerList.address1;
+                        address2 = ConsumerList.address2;
+                        circle_name = ConsumerList.circle_name;
+                        division_name = ConsumerList.division_name;
+                        subdivision_name = ConsumerList.subdivision_name;
+                        txtconsumername.IsVisible = true;
+                        txtAddress1.IsVisible = true;
+                        txtAddress2.IsVisible = true;
 
 
 
+                    }
+                }
+                catch
+                {
+                    DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Consumer Details");
                 }
                 activityIndicatior.IsEnabled = false;
                 activityIndicatior.IsRunning = false;

@@ -37,30 +37,37 @@ namespace DalviTro.Views
         }
         public  async Task LoadBill()
         {
-            ClassRestHTTP classRestHTTP = new ClassRestHTTP();
-            var parameters = new Dictionary<string, string>
+            try
             {
-               {"tag","getBillingHistorySummary"},
-               {"cno",Settings.SelectedConsumerNo},
-            };
-
-            var stringtt = await classRestHTTP.GetConnect(parameters);
-            List<BillView> ll = JsonConvert.DeserializeObject<List<BillView>>(stringtt);
-
-            List<BillView> testItemCollections = new List<BillView>();
-
-            for (int i = 0; i < ll.Count; i++)
-            {
-                testItemCollections.Add(new BillView
+                ClassRestHTTP classRestHTTP = new ClassRestHTTP();
+                var parameters = new Dictionary<string, string>
                 {
-                    billMonth = ll[i].billMonth,
-                    billDate = ll[i].billDate,
-                    billUnit = ll[i].billUnit,
-                    billAmount = "₹ " + ll[i].billAmount,
-                    billAvgConsumption = "Average Consumption :" + ll[i].billAvgConsumption + " Unit."
-                });
+                   {"tag","getBillingHistorySummary"},
+                   {"cno",Settings.SelectedConsumerNo},
+                };
+
+                var stringtt = await classRestHTTP.GetConnect(parameters);
+                List<BillView> ll = JsonConvert.DeserializeObject<List<BillView>>(stringtt);
+
+                List<BillView> testItemCollections = new List<BillView>();
+
+                for (int i = 0; i < ll.Count; i++)
+                {
+                    testItemCollections.Add(new BillView
+                    {
+                        billMonth = ll[i].billMonth,
+                        billDate = ll[i].billDate,
+                        billUnit = ll[i].billUnit,
+                        billAmount = "₹ " + ll[i].billAmount,
+                        billAvgConsumption = "Average Consumption :" + ll[i].billAvgConsumption + " Unit."
+                    });
+                }
+                collectionListBill.ItemsSource = testItemCollections;
             }
-            collectionListBill.ItemsSource = testItemCollections;
+            catch
+            {
+                DependencyService.Get<IMessage>().Longtime("Getting Error while fetching Billing Details");
+            }
 
         }
 
@@ -155,7 +162,7 @@ namespace DalviTro.Views
 
 
             string uri4 = ClassRestHTTP.Portal + "/genratePDF?tag=getpdfHitory&billdate="+ billdate+"&cno="+ Settings.SelectedConsumerNo;
-            var response4 = await client.GetAsync(uri4, HttpCompletionOption.ResponseHeadersRead);
+            using var response4 = await client.GetAsync(uri4, HttpCompletionOption.ResponseHeadersRead);
 
             string uri1 = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/" + Settings.SelectedConsumerNo + "_" + billdate + ".pdf";
 
@@ -163,7 +170,10 @@ namespace DalviTro.Views
             activityIndicatior1.IsRunning = false;
             activityIndicatior1.IsVisible = false;
 
-            Device.OpenUri(new Uri(uri1));          
+            if (response4.IsSuccessStatusCode)
+                Device.OpenUri(new Uri(uri1));
+            else
+                DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
         }
 
         [Obsolete]
@@ -197,7 +207,7 @@ namespace DalviTro.Views
             string payAmount = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payAmount;
 
             string uri1 = ClassRestHTTP.Portal + "/genratePDF?tag=getreceipt&consumerNO=" + consumerNO + "&consumerName= " + Uri.EscapeDataString(consumerNAME ?? "") + "&address=" + Uri.EscapeDataString(consumerADD) + "&payReceipt="+ payReceipt + "&payDate="+ payDate + "&payMode="+ payMode + "&payAmount="+ payAmount;
-            var response = await client.GetAsync(uri1, HttpCompletionOption.ResponseHeadersRead);
+            using var response = await client.GetAsync(uri1, HttpCompletionOption.ResponseHeadersRead);
 
             string uri = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumerPaymentRec/" + Settings.SelectedConsumerNo + "_" + payDate + ".pdf";
 
@@ -205,7 +215,10 @@ namespace DalviTro.Views
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;
 
-            Device.OpenUri(new Uri(uri));
+            if (response.IsSuccessStatusCode)
+                Device.OpenUri(new Uri(uri));
+            else
+                DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
 
 
         }

@@ -14,6 +14,7 @@ namespace DalviTro.Views
     public partial class ProfilePage : ContentPage
     {
         public static int mpin;
+        string otpMobile, otpEmail;
         private static readonly HttpClient client = new HttpClient();
         public ProfilePage()
         {
@@ -25,15 +26,22 @@ namespace DalviTro.Views
         {
             ClassRestHTTP ws = new ClassRestHTTP();
             Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo }, };
-            var jsonData = await ws.GetConnect(ht);
-            var definition = new { consumerNo = "", consuerName = "", mobile = "", emailid = "", address1 = "", address2 = "" };
+            try
+            {
+                var jsonData = await ws.GetConnect(ht);
+                var definition = new { consumerNo = "", consuerName = "", mobile = "", emailid = "", address1 = "", address2 = "" };
 
-            var ProfileDetails = JsonConvert.DeserializeAnonymousType(jsonData, definition);
-            txtconsumerno.Text = ProfileDetails.consumerNo;
-            txtname.Text = ProfileDetails.consuerName;
-            lblmobile.Text = ProfileDetails.mobile;
-            txtemailid.Text = ProfileDetails.emailid;
-            txtaddress.Text = ProfileDetails.address1 + " " + ProfileDetails.address2;
+                var ProfileDetails = JsonConvert.DeserializeAnonymousType(jsonData, definition);
+                txtconsumerno.Text = ProfileDetails.consumerNo;
+                txtname.Text = ProfileDetails.consuerName;
+                lblmobile.Text = ProfileDetails.mobile;
+                txtemailid.Text = ProfileDetails.emailid;
+                txtaddress.Text = ProfileDetails.address1 + " " + ProfileDetails.address2;
+            }
+            catch
+            {
+                DependencyService.Get<IMessage>().Longtime("Something Wrong while fetching Profile.");
+            }
         }
         private void btnmobile_Clicked(object sender, EventArgs e)
         {
@@ -87,13 +95,20 @@ namespace DalviTro.Views
                 txtmpinMobile.IsVisible = true;
                 mpin = RandomNumber();
                 string baseUri = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpin.ToString() + "&mobile=" + txtmobilenoNew.Text;
-                await client.GetAsync(baseUri, HttpCompletionOption.ResponseHeadersRead);
+                otpMobile = txtmobilenoNew.Text;
+                using var response = await client.GetAsync(baseUri, HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Your New Mobile No.");
             }
         }
 
         private async void btnmobileProceed_Clicked(object sender, EventArgs e)
         {
+            if (txtmobilenoNew.Text != otpMobile)
+            {
+                txtmpinMobile.HasError = true;
+                txtmpinMobile.ErrorText = "Wrong OTP Entered.";
+                return;
+            }
             ClassRestHTTP ws = new ClassRestHTTP();
             Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "UpdateMobile" }, { "cno", Settings.ConsumerNo }, { "mobile", txtmobilenoNew.Text }, };
             var jsonData = await ws.GetConnect(ht);
@@ -106,7 +121,7 @@ namespace DalviTro.Views
         {
             if (txtmpinMobile.Text != "")
             {
-                if (Convert.ToInt32(txtmpinMobile.Text) == mpin)
+                if (int.TryParse(txtmpinMobile.Text, out int enteredMpin) && enteredMpin == mpin)
                 {
                     txtmpinMobile.HasError = false;
                     btnmobileProceed.IsVisible = true;
@@ -131,8 +146,9 @@ namespace DalviTro.Views
                 txtemailidnew.HasError = false;
                 txtmpinemail.IsVisible = true;
                 mpin = RandomNumber();
-                string baseUri = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp=" + mpin.ToString() + "&emailid=" + txtemailidnew.Text;
-                await client.GetAsync(baseUri, HttpCompletionOption.ResponseHeadersRead);
+                string baseUri = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp=" + mpin.ToString() + "&emailid=" + Uri.EscapeDataString(txtemailidnew.Text);
+                otpEmail = txtemailidnew.Text;
+                using var response = await client.GetAsync(baseUri, HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Your New Email Id.");
             }
         }
@@ -141,7 +157,7 @@ namespace DalviTro.Views
         {
             if (txtmpinemail.Text != "")
             {
-                if (Convert.ToInt32(txtmpinemail.Text) == mpin)
+                if (int.TryParse(txtmpinemail.Text, out int enteredMpin) && enteredMpin == mpin)
                 {
                     txtmpinemail.HasError = false;
                     btnProceedEmail.IsVisible = true;
@@ -157,6 +173,12 @@ namespace DalviTro.Views
 
         private async void btnProceedEmail_Clicked(object sender, EventArgs e)
         {
+            if (txtemailidnew.Text != otpEmail)
+            {
+                txtmpinemail.HasError = true;
+                txtmpinemail.ErrorText = "Wrong OTP Entered.";
+                return;
+            }
             ClassRestHTTP ws = new ClassRestHTTP();
             Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "UpdateEmail" }, { "cno", Settings.ConsumerNo }, { "email", txtemailidnew.Text }, };
             var jsonData = await ws.GetConnect(ht);

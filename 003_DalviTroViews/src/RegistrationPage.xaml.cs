@@ -120,10 +120,10 @@ namespace DalviTro.Views
             else
             {
                 mpinMobile = RandomNumber();
-                HttpResponseMessage response2 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpinMobile.ToString() + "&mobile=" + txtmobilenno.Text, HttpCompletionOption.ResponseHeadersRead);
+                using HttpResponseMessage response2 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpinMobile.ToString() + "&mobile=" + txtmobilenno.Text, HttpCompletionOption.ResponseHeadersRead);
 
                 mpinEmail = RandomNumber();
-                HttpResponseMessage response1 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp="+ mpinEmail.ToString()+"&emailid="+txtemaiiid.Text, HttpCompletionOption.ResponseHeadersRead);
+                using HttpResponseMessage response1 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp="+ mpinEmail.ToString()+"&emailid="+Uri.EscapeDataString(txtemaiiid.Text), HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Mobile No & Email Id.");
                 popupMpin.IsOpen = true;
                 txtmobilenno.HasError = false;
@@ -298,12 +298,12 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
             if (txtEmailMPIN.Text != "")
             {
-                if (Convert.ToInt32(txtEmailMPIN.Text)==mpinEmail)
+                if (int.TryParse(txtEmailMPIN.Text, out int enteredEmailMpin) && enteredEmailMpin == mpinEmail)
                 {
                     txtEmailMPIN.HasError = false;
                     if (txtmobileMPIN.Text!="")
                     {
-                        if ( Convert.ToInt32(txtmobileMPIN.Text) == mpinMobile)
+                        if (int.TryParse(txtmobileMPIN.Text, out int enteredMobileMpin) && enteredMobileMpin == mpinMobile)
                         {
                             txtmobileMPIN.HasError = false;
                             var HttpSvc = new ClassRestHTTP();
@@ -344,8 +344,9 @@ namespace DalviTro.Views
                 }
             
             }
-
-            
+            activityIndicatior.IsEnabled = false;
+            activityIndicatior.IsRunning = false;
+            activityIndicatior.IsVisible = false;
         }
     }
 }

@@ -16,6 +16,7 @@ namespace DalviTro.Views
     public partial class ResetPasswordPage : ContentPage
     {
         public static Int32 mpin;
+        string otpConsumerNo;
         private static readonly HttpClient client = new HttpClient();
         public ResetPasswordPage()
         {
@@ -53,26 +54,35 @@ namespace DalviTro.Views
                 Dictionary<string, string> form = new Dictionary<string, string>();
                 form.Add("tag", "getProfile");
                 form.Add("cno", txtConsumerNo.Text);
-                string responseString = await objrest.GetConnect(form);
-                if (responseString == "User not found")
+                try
                 {
-                    txtConsumerNo.HasError = true;
-                    txtConsumerNo.ErrorText = "You are not register user.";
+                    string responseString = await objrest.GetConnect(form);
+                    if (responseString == "User not found")
+                    {
+                        txtConsumerNo.HasError = true;
+                        txtConsumerNo.ErrorText = "You are not register user.";
+                    }
+                    else
+                    {
+                        txtConsumerNo.HasError = false;
+                        mpin = RandomNumber();
+                        var definition = new { name = "", cno = "", address = "", emailid = "", mobile = "" };
+                        var deserialized = JsonConvert.DeserializeAnonymousType(responseString, definition);
+                        var stringUrl = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp=" + mpin.ToString() + "&emailid=" + Uri.EscapeDataString(deserialized.emailid ?? "") + "&mobile=" + deserialized.mobile;
+                        using var otpResponse = await client.GetAsync(stringUrl, HttpCompletionOption.ResponseHeadersRead);
+                        otpResponse.EnsureSuccessStatusCode();
+                        otpConsumerNo = txtConsumerNo.Text;
+                        DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Registered Mobile & Email Id.");                    
+                        btnregister.Text = "Register";
+                        txtmpin.IsVisible =true;
+                        txtpassword.IsVisible = true;
+                        txtpasswordconfirm.IsVisible = true;
+                    }
                 }
-                else
+                catch
                 {
-                    txtConsumerNo.HasError = false;
-                    mpin = RandomNumber();
-                    var definition = new { name = "", cno = "", address = "", emailid = "", mobile = "" };
-                    var deserialized = JsonConvert.DeserializeAnonymousType(responseString, definition);
-                    var stringUrl = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp=" + mpin.ToString() + "&emailid=" + deserialized.emailid + "&mobile=" + deserialized.mobile;
-                    await client.GetAsync(stringUrl, HttpCompletionOption.ResponseHeadersRead);
-                    DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Registered Mobile & Email Id.");                    
-                    btnregister.Text = "Register";
-                    txtmpin.IsVisible =true;
-                    txtpassword.IsVisible = true;
-                    txtpasswordconfirm.IsVisible = true;
-                }  
+                    DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
+                }
                 activityIndicatior.IsEnabled = false;
                 activityIndicatior.IsRunning = false;
                 activityIndicatior.IsVisible = false;
@@ -94,7 +104,7 @@ namespace DalviTro.Views
                     txtpasswordconfirm.HasError = true;
                     return;
                 }
-                if (Convert.ToInt32(txtmpin.Text) == mpin)
+                if (int.TryParse(txtmpin.Text, out int enteredMpin) && enteredMpin == mpin && txtConsumerNo.Text == otpConsumerNo)
                 {
                     txtmpin.HasError = false;
                     if (txtpassword.Text == txtpasswordconfirm.Text)

@@ -1,3 +1,4 @@
+using DalviTro.Services;
 using DalviTro.ViewModels;
 using System;
 using Xamarin.Forms;
@@ -25,7 +26,7 @@ namespace DalviTro.Views
                    }
                    catch
                    {
-                       throw;
+                       DependencyService.Get<IMessage>().Longtime("Invalid QR Code..!");
                    }
 
                });

@@ -56,8 +56,10 @@ namespace DalviTro.Tests
         public void Job04_ResetPasswordWithOtpReturnsToLogin()
         {
             Run("tap Reset Password", "type txtConsumerNo 24110000101", "tap btnregister");
+            Run("type txtmpin " + Otp("SMS to 9876543210"), "type txtpassword newpass1", "type txtpasswordconfirm newpass1");
+            Assert.Contains("MPIN: " + Otp("SMS to 9876543210") + " (error: Wrong OTP Entered.)", Run("type txtConsumerNo 24110000204", "tap btnregister"));
 
-            var screen = Run("type txtmpin " + Otp("SMS to 9876543210"), "type txtpassword newpass1", "type txtpasswordconfirm newpass1", "tap btnregister");
+            var screen = Run("type txtConsumerNo 24110000101", "tap btnregister");
 
             Assert.Contains("toast: Password Updated Successfully", screen);
             Assert.Contains("== LoginPage ==", LastScreen(screen));
@@ -125,6 +127,7 @@ namespace DalviTro.Tests
             Assert.Contains("toast: Consumer has been added successfully to tour group", linked);
             Assert.Contains("3. 24110000305 | Kavita Suresh Shah | Child Consumer", linked);
 
+            Run("select collectionConsumerList 1", "no");
             var unlinked = Run("select collectionConsumerList 1", "yes");
             Assert.Contains("toast: Consumer has been unlink successfully from your group..!", unlinked);
             Assert.Contains("1. 24110000103 | Patel Agro Works", LastScreen(unlinked));
@@ -199,7 +202,9 @@ namespace DalviTro.Tests
             Assert.Contains("ramesh.patel@mail.example", profile);
 
             Run("tap btnmobile", "type txtmobilenoNew 9811122233", "tap btnoptMobile");
-            Assert.Contains("toast: Mobile No Updated Successfully", Run("type txtmpinMobile " + Otp("SMS to 9811122233"), "tap btnmobileProceed"));
+            Run("type txtmpinMobile " + Otp("SMS to 9811122233"));
+            Assert.Contains("(error: Wrong OTP Entered.)", Run("type txtmobilenoNew 9811199999", "tap btnmobileProceed"));
+            Assert.Contains("toast: Mobile No Updated Successfully", Run("type txtmobilenoNew 9811122233", "tap btnmobileProceed"));
             Run("tap Profile", "tap btnemail", "type txtemailidnew new@mail.example", "tap btnOtpEmail");
             Assert.Contains("toast: Email Id Updated Successfully", Run("type txtmpinemail " + Otp("E-mail to new@mail.example"), "tap btnProceedEmail"));
             Assert.Contains("new@mail.example", Run("tap Profile"));
@@ -236,6 +241,7 @@ namespace DalviTro.Tests
             Run("menu", "tap Scan & Pay");
 
             Assert.Contains("open: https://mpay.portal.example/pay?cno=24110000101", Run("scan https://mpay.portal.example/pay?cno=24110000101"));
+            Assert.Contains("toast: Invalid QR Code..!", Run("scan Electricity Bill 24110000101"));
         }
 
         [Fact]
