@@ -70,7 +70,7 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = false;
         }
 
-        async void Button_Clicked(System.Object sender, System.EventArgs e)
+        async void btnProceed_Clicked(System.Object sender, System.EventArgs e)
         {
             activityIndicatior.IsEnabled = true;
             activityIndicatior.IsRunning = true;
@@ -109,18 +109,18 @@ namespace DalviTro.Views
                 else
                 {
                     txtconsumerNo.HasError = false;
-                    var entryOwnership = new
+                    var definition = new
                     {
                         consumer_name = "",
                         address1 = "",
                         address2 = ""
                     };
 
-                    var ent = JsonConvert.DeserializeAnonymousType(incomingData, entryOwnership);
+                    var consumer = JsonConvert.DeserializeAnonymousType(incomingData, definition);
 
-                    txtconsumername.Text = ent.consumer_name;
-                    txtAddress1.Text = ent.address1;
-                    txtAddress2.Text = ent.address2;
+                    txtconsumername.Text = consumer.consumer_name;
+                    txtAddress1.Text = consumer.address1;
+                    txtAddress2.Text = consumer.address2;
 
                     frmDetails.IsVisible = true;
                     btnOTP.IsVisible = true;
@@ -233,13 +233,13 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
             if (await DisplayAlert("Alert!", "Do you really want to unlink this consumer..?", "Yes", "No"))
             {
-                string incomingData = (e.CurrentSelection.FirstOrDefault() as Person)?.consumerNo;
+                string consumerNo = (e.CurrentSelection.FirstOrDefault() as Person)?.consumerNo;
                 ClassRestHTTP restHTTPClass = new ClassRestHTTP();
 
                 Dictionary<string, string> Para = new Dictionary<string, string>
                 {
                     { "tag", "DeleteConsumerToGroup" },
-                    { "cno", incomingData },
+                    { "cno", consumerNo },
                     { "cno_parent", Settings.ConsumerNo }
                 };
                 if (await restHTTPClass.GetConnect(Para) == "Consumer Unlink Successfully")

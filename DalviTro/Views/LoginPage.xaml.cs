@@ -45,7 +45,7 @@ namespace DalviTro.Views
             }
         }
 
-        void Button_Clicked(object sender, EventArgs e)
+        void btnLogin_Clicked(object sender, EventArgs e)
         {
             CheckConnection();
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback
@@ -130,8 +130,7 @@ namespace DalviTro.Views
                         Settings.ConsumerNo = resultObject.consumerNo;
                         Settings.EmailID = resultObject.emailid;
 
-                        var mainVm = Xamarin.Forms.DependencyService.Get<INavigationService>();
-                        await mainVm.NavigateToAsync<MainViewModel>();
+                        await DependencyService.Get<INavigationService>().NavigateToAsync<MainViewModel>();
 
                     }
                 }
@@ -173,7 +172,7 @@ namespace DalviTro.Views
             }
         }
 
-        private void Button_Clicked_1(object sender, EventArgs e)
+        private void btnClear_Clicked(object sender, EventArgs e)
         {
             UserName.Text = "";
             UserName.HasError = false;
@@ -181,15 +180,13 @@ namespace DalviTro.Views
             Password.HasError = false;
         }
 
-        private async void Button_Clicked_2(object sender, EventArgs e)
+        private async void btnNewRegistration_Clicked(object sender, EventArgs e)
         {
-            var mainVm = Xamarin.Forms.DependencyService.Get<INavigationService>();
-            await mainVm.NavigateToAsync<RegistrationViewModel>();
+            await DependencyService.Get<INavigationService>().NavigateToAsync<RegistrationViewModel>();
         }
-        private async void Button_Clicked_3(object sender, EventArgs e)
+        private async void btnResetPassword_Clicked(object sender, EventArgs e)
         {
-            var mainVm = Xamarin.Forms.DependencyService.Get<INavigationService>();
-            await mainVm.NavigateToAsync<ResetPasswordViewModel>();
+            await DependencyService.Get<INavigationService>().NavigateToAsync<ResetPasswordViewModel>();
         }
 
     }

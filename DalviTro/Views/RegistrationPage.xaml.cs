@@ -59,13 +59,13 @@ namespace DalviTro.Views
             else
             {
                
-                var jsonarray = new {consumer_name = "",address1="",address2="" };
-                var newtask = JsonConvert.DeserializeAnonymousType(response, jsonarray);
+                var definition = new {consumer_name = "",address1="",address2="" };
+                var consumer = JsonConvert.DeserializeAnonymousType(response, definition);
                 txtConsumerNo.HasError = false;
 
-                txtconsumername.Text = newtask.consumer_name;
-                txtAddress1.Text = newtask.address1;
-                txtAddress2.Text = newtask.address2;
+                txtconsumername.Text = consumer.consumer_name;
+                txtAddress1.Text = consumer.address1;
+                txtAddress2.Text = consumer.address2;
 
                 frmdetails.IsVisible = true;
                 txtemaiiid.IsVisible = true;
@@ -80,7 +80,7 @@ namespace DalviTro.Views
 
 
         // Event on Rest Button
-        void Button_Clicked(object sender, System.EventArgs e)
+        void btnReset_Clicked(object sender, System.EventArgs e)
         {
             txtConsumerNo.HasError = false;
             frmdetails.IsVisible = false;
@@ -194,12 +194,12 @@ namespace DalviTro.Views
                     }
                     else
                     {
-                        var jsonarray = new { consumer_name = "", address1 = "", address2 = "" };
-                        var newtask = JsonConvert.DeserializeAnonymousType(response, jsonarray);
+                        var definition = new { consumer_name = "", address1 = "", address2 = "" };
+                        var consumer = JsonConvert.DeserializeAnonymousType(response, definition);
                         txtConsumerNo.HasError = false;
-                        txtconsumername.Text = newtask.consumer_name;
-                        txtAddress1.Text = newtask.address1;
-                        txtAddress2.Text = newtask.address2;
+                        txtconsumername.Text = consumer.consumer_name;
+                        txtAddress1.Text = consumer.address1;
+                        txtAddress2.Text = consumer.address2;
                         frmdetails.IsVisible = true;
                         txtemaiiid.IsVisible = true;
                         txtmobilenno.IsVisible = true;
@@ -223,8 +223,7 @@ namespace DalviTro.Views
             {
                 byte[] bytes = new byte[4];
                 random.GetBytes(bytes);
-                int randomNumber = 1000 + (int)(BitConverter.ToUInt32(bytes, 0) % 8999);
-                return randomNumber;
+                return 1000 + (int)(BitConverter.ToUInt32(bytes, 0) % 8999);
             }
         }
 
@@ -278,12 +277,12 @@ namespace DalviTro.Views
             }
             else
             {
-                var jsonarray = new { mobile = "", password = "",consumerNo="",emailid="" };
-                var newtask = JsonConvert.DeserializeAnonymousType(result, jsonarray);
-                Settings.Mobileno = newtask.mobile;
-                Settings.Password = newtask.password;
-                Settings.ConsumerNo = newtask.consumerNo;
-                Settings.EmailID = newtask.emailid;
+                var definition = new { mobile = "", password = "",consumerNo="",emailid="" };
+                var user = JsonConvert.DeserializeAnonymousType(result, definition);
+                Settings.Mobileno = user.mobile;
+                Settings.Password = user.password;
+                Settings.ConsumerNo = user.consumerNo;
+                Settings.EmailID = user.emailid;
                 await DependencyService.Get<INavigationService>().NavigateToAsync<MainViewModel>();
             }
         }
