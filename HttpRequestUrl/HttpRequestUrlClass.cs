@@ -22,15 +22,15 @@ namespace HttpRequestUrl
                 WebRequest request = WebRequest.Create(url);
                 using WebResponse response = request.GetResponse();
 
-                using StreamReader Reader = new StreamReader(response.GetResponseStream());
-                recvStr = Reader.ReadToEnd();
+                using StreamReader reader = new StreamReader(response.GetResponseStream());
+                recvStr = reader.ReadToEnd();
 
-                Reader.Close();
+                reader.Close();
                 response.Close();
             }
             catch (Exception e)
             {
-                recvStr = e.Message.ToString().Trim();
+                recvStr = e.Message.Trim();
             }
             return recvStr;
         }

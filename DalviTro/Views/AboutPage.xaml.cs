@@ -44,14 +44,14 @@ namespace DalviTro.Views
 
         public async void loadBanner()
         {
-            ClassRestHTTP muc = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             Dictionary<string, string> post = new Dictionary<string, string>
             { { "tag", "getBanners" }
             };
             try
             {
-                string s = await muc.GetConnect(post);
-                List<ClassBanner> bannerImg = JsonConvert.DeserializeObject<List<ClassBanner>>(s);
+                string json = await restHTTPClass.GetConnect(post);
+                List<ClassBanner> bannerImg = JsonConvert.DeserializeObject<List<ClassBanner>>(json);
                 List<string> images = new List<string>();
                 for (int i = 0; i < bannerImg.Count; i++)
                 {
@@ -77,43 +77,38 @@ namespace DalviTro.Views
         }
         public async void getConsumerGroup()
         {
-            ClassRestHTTP muc = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             Dictionary<string, string> post = new Dictionary<string, string>
             {   { "tag", "getConsGroup" }, { "cno", Settings.ConsumerNo }  };
             try
             {
-                string s = await muc.GetConnect(post);
+                string json = await restHTTPClass.GetConnect(post);
 
-                List<Person> data = JsonConvert.DeserializeObject<List<Person>>(s);
+                List<Person> data = JsonConvert.DeserializeObject<List<Person>>(json);
                 if (data.Count == 0)
                 {
                     Dictionary<string, string> postP = new Dictionary<string, string>
                     { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo } };
 
-                    s = await muc.GetConnect(postP);
-                    var ser1 = new { message = "", success = "", consumerNo = "", consuerName = "", bpNo = "", consAddress = "" };
-                    var users = JsonConvert.DeserializeAnonymousType(s, ser1);
+                    json = await restHTTPClass.GetConnect(postP);
+                    var definition = new { message = "", success = "", consumerNo = "", consuerName = "", bpNo = "", consAddress = "" };
+                    var profile = JsonConvert.DeserializeAnonymousType(json, definition);
 
 
-
-                    string consNo = users.consumerNo;
-                    string consName = users.consuerName;
 
                     Dictionary<string, string> postC = new Dictionary<string, string>
-                    { { "tag", "AddConsumerToGroup" }, { "cno",  consNo},   { "cno_name", consName.Replace("'","").Replace(",","") }, { "cno_parent",  consNo } };
-                    if (await muc.GetConnect(postC) == "Consumer added successfully")
+                    { { "tag", "AddConsumerToGroup" }, { "cno",  profile.consumerNo},   { "cno_name", profile.consuerName.Replace("'","").Replace(",","") }, { "cno_parent",  profile.consumerNo } };
+                    if (await restHTTPClass.GetConnect(postC) == "Consumer added successfully")
                         getConsumerGroup();
                 }
                 else
                 {
-                    List<Person> p2 = new List<Person>();
-                    p2.AddRange(data);
-                    txtAccount.ItemsSource = p2;
+                    txtAccount.ItemsSource = data;
                 }
                 string conslist = "";
-                foreach (Person pp in data)
+                foreach (Person person in data)
                 {
-                    conslist = conslist + "'" + pp.consumerNo + "',";
+                    conslist = conslist + "'" + person.consumerNo + "',";
                 }
                 if (conslist.Length > 0)
                 {
@@ -132,12 +127,12 @@ namespace DalviTro.Views
             grid.IsRefreshing = true;
             try
             {
-                ClassRestHTTP muc = new ClassRestHTTP();
+                ClassRestHTTP restHTTPClass = new ClassRestHTTP();
                 Dictionary<string, string> post = new Dictionary<string, string>
             { { "tag", "getlatestBillingMultiple" }, { "cno", conslist }  };
-                string s = await muc.GetConnect(post);
+                string json = await restHTTPClass.GetConnect(post);
 
-                List<billingDetails> data = JsonConvert.DeserializeObject<List<billingDetails>>(s);
+                List<billingDetails> data = JsonConvert.DeserializeObject<List<billingDetails>>(json);
 
                 List < billingDetails > billingDetailsnew = new List<billingDetails>();
                 for (int i=0; i< data.Count; i++)

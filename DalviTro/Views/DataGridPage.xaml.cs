@@ -29,13 +29,13 @@ namespace DalviTro.Views
             };
             try
             {
-                var contactdetail = await api.GetConnect(param);
-                var template = new { subdiv_name = "", subdiv_address = "", subdiv_contactno = "", subdiv_emailid = "" };
-                var json_data = JsonConvert.DeserializeAnonymousType(contactdetail, template);
-                txtofficeName.Text = json_data.subdiv_name.ToString()+" Subdivision";
-                txtofficeAddress.Text = json_data.subdiv_address;
-                txtEmailID.Text = json_data.subdiv_emailid;
-                txtContactNo.Text = json_data.subdiv_contactno;
+                var json = await api.GetConnect(param);
+                var definition = new { subdiv_name = "", subdiv_address = "", subdiv_contactno = "", subdiv_emailid = "" };
+                var office = JsonConvert.DeserializeAnonymousType(json, definition);
+                txtofficeName.Text = office.subdiv_name.ToString()+" Subdivision";
+                txtofficeAddress.Text = office.subdiv_address;
+                txtEmailID.Text = office.subdiv_emailid;
+                txtContactNo.Text = office.subdiv_contactno;
             }
             catch
             {

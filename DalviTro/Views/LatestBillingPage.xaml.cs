@@ -26,27 +26,27 @@ namespace DalviTro.Views
         }
         public async Task LoadChartAsync()
         {
-            ClassRestHTTP getvalue = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             var postData1 = new Dictionary<string, string>
                         {
                             {"tag","getConsumptionChart" },
                             {"cno",Settings.SelectedConsumerNo },
                         };
-            var energyPatternJson = await getvalue.GetConnect(postData1);
+            var energyPatternJson = await restHTTPClass.GetConnect(postData1);
             List<ChartEntry> entries = JsonConvert.DeserializeObject<List<ChartEntry>>(energyPatternJson);
-            List<ChartEntry> entries1 = new List<ChartEntry>();
+            List<ChartEntry> coloredEntries = new List<ChartEntry>();
             Random rnd = new Random();
             for (int i = 0; i < entries.Count; i++)
             {
                
-                entries1.Add(new ChartEntry(entries[i].Value)
+                coloredEntries.Add(new ChartEntry(entries[i].Value)
                 {
                     Label = entries[i].Label,
                     ValueLabel = entries[i].Value.ToString(),
                     Color = SkiaSharp.SKColor.Parse("#" + string.Format("{0:X6}", rnd.Next(0x1000000)))
                 });
             }
-            MyLineChart.Chart = new PointChart { Entries = entries1, PointSize=40,PointMode=PointMode.Circle,LabelTextSize=20 };
+            MyLineChart.Chart = new PointChart { Entries = coloredEntries, PointSize=40,PointMode=PointMode.Circle,LabelTextSize=20 };
         }
         public async void LoadData(string consumerno)
         {
@@ -54,11 +54,11 @@ namespace DalviTro.Views
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
 
-            ClassRestHTTP getvalue = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             Dictionary<string, string> postData1 = new Dictionary<string, string> { { "tag", "getLatestBillingDetails" }, { "cno", consumerno } };
             try
             {
-                var latestBillJson = await getvalue.GetConnect(postData1);
+                var latestBillJson = await restHTTPClass.GetConnect(postData1);
 
                 var Latestbilldetails = new { BillAmount = "", billperiod = "", ConsumerNo = "", ConsumerName = "", HP = "", SD = "", BillDate = "", DueDate = "", PresentReading = "", PastReading = "", ReadingDifference = "" };
                 var lBill = JsonConvert.DeserializeAnonymousType(latestBillJson, Latestbilldetails);
@@ -86,10 +86,10 @@ namespace DalviTro.Views
                 try
                 {
                     Dictionary<string, string> postData2 = new Dictionary<string, string> { { "tag", "getPaymentHistory" }, { "cno", txtcosumerNO.Text } };
-                    var lastPaymentDetails = await getvalue.GetConnect(postData2);
+                    var lastPaymentJson = await restHTTPClass.GetConnect(postData2);
 
                     var LastPaymentdetails = new { name="",date="",amount="",mode=""};
-                    var lPayment = JsonConvert.DeserializeAnonymousType(lastPaymentDetails, LastPaymentdetails);
+                    var lPayment = JsonConvert.DeserializeAnonymousType(lastPaymentJson, LastPaymentdetails);
                     txt_payemt_name.Text = lPayment.name;
                     txt_payemt_amount.Text = lPayment.amount;
                     txt_payemt_date.Text = lPayment.date;
@@ -115,8 +115,8 @@ namespace DalviTro.Views
         private async void btn_quickPayment_Clicked(object sender, EventArgs e)
         {
            
-            var quickpay_url = $"{ClassRestHTTP.Portal + "/paytm/QuickPay1.php?consnumber="}{txtcosumerNO.Text}" +
-                $"{ "&email=" }{Uri.EscapeDataString(Settings.EmailID)}{"&mobile="}{Settings.Mobileno}";
+            var quickpay_url = $"{ClassRestHTTP.Portal}/paytm/QuickPay1.php?consnumber={txtcosumerNO.Text}" +
+                $"&email={Uri.EscapeDataString(Settings.EmailID)}&mobile={Settings.Mobileno}";
             await Navigation.PushAsync(new BrowserPage(quickpay_url, "Quick Payment", txtcosumerNO.Text));
         }
 
@@ -128,13 +128,13 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
             var url = ClassRestHTTP.Portal + $"/genratePDF?tag=getpdf&cno={txtcosumerNO.Text}";
             using var response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
-            string ss = String.Format(ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/{0}.pdf", txtcosumerNO.Text);
+            string eBillUrl = String.Format(ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/{0}.pdf", txtcosumerNO.Text);
             
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;
             if (response.IsSuccessStatusCode)
-                Device.OpenUri(new Uri(ss));
+                Device.OpenUri(new Uri(eBillUrl));
             else
                 DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
 

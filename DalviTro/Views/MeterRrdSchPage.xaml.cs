@@ -20,16 +20,16 @@ namespace DalviTro.Views
         {
             activityIndicatior.IsEnabled = activityIndicatior.IsRunning = activityIndicatior.IsVisible = true;
 
-            ClassRestHTTP oObj = new ClassRestHTTP();
-            Dictionary<string, string> myHttpData = new Dictionary<string, string>();
-            myHttpData.Add("tag", "getMeterReadingSch");
-            myHttpData.Add("cno", Settings.SelectedConsumerNo);
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+            parameters.Add("tag", "getMeterReadingSch");
+            parameters.Add("cno", Settings.SelectedConsumerNo);
 
             try
             {
-                var val = await oObj.GetConnect(myHttpData);
-                var definition = new { @billdate = "", @cycle = "" };
-                var result = JsonConvert.DeserializeAnonymousType(val, definition);
+                var json = await restHTTPClass.GetConnect(parameters);
+                var definition = new { billdate = "", cycle = "" };
+                var result = JsonConvert.DeserializeAnonymousType(json, definition);
 
                 DateTime dt = Convert.ToDateTime(result.billdate);
 

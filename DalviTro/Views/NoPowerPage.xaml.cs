@@ -52,19 +52,19 @@ namespace DalviTro.Views
                     FORMDATA.Add("division_name", division_name);
                     FORMDATA.Add("subdivision_name", subdivision_name);
 
-                    var HTTPOBJ = await http.GetConnect(FORMDATA);
-                    if (HTTPOBJ == "Error Please Try Again Later")
+                    var response = await http.GetConnect(FORMDATA);
+                    if (response == "Error Please Try Again Later")
                     {
                         DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
                     }
-                    else if (HTTPOBJ == "Complaint already inprocess or open. Please wait for close.")
+                    else if (response == "Complaint already inprocess or open. Please wait for close.")
                     {
-                        DependencyService.Get<IMessage>().Longtime(HTTPOBJ);
+                        DependencyService.Get<IMessage>().Longtime(response);
                     }
                     else
                     {
 
-                        DependencyService.Get<IMessage>().Longtime(HTTPOBJ);
+                        DependencyService.Get<IMessage>().Longtime(response);
                     }
 
                     activityIndicatior.IsEnabled = false;
@@ -100,19 +100,19 @@ namespace DalviTro.Views
 
                 try
                 {
-                    var HTTPOBJ = await http.GetConnect(FORMDATA);
+                    var response = await http.GetConnect(FORMDATA);
                     var definition = new { consumer_name = "", address1 = "", address2 = "", circle_name = "", division_name = "", subdivision_name = "" };
-                    var ConsumerList = JsonConvert.DeserializeAnonymousType(HTTPOBJ, definition);
+                    var consumer = JsonConvert.DeserializeAnonymousType(response, definition);
                     {
-                        txtconsumername.Text = ConsumerList.consumer_name;
-                        txtAddress1.Text = ConsumerList.address1;
-                        txtAddress2.Text = ConsumerList.address2;
-                        consumer_name = ConsumerList.consumer_name;
-                        address1 = ConsumerList.address1;
-                        address2 = ConsumerList.address2;
-                        circle_name = ConsumerList.circle_name;
-                        division_name = ConsumerList.division_name;
-                        subdivision_name = ConsumerList.subdivision_name;
+                        txtconsumername.Text = consumer.consumer_name;
+                        txtAddress1.Text = consumer.address1;
+                        txtAddress2.Text = consumer.address2;
+                        consumer_name = consumer.consumer_name;
+                        address1 = consumer.address1;
+                        address2 = consumer.address2;
+                        circle_name = consumer.circle_name;
+                        division_name = consumer.division_name;
+                        subdivision_name = consumer.subdivision_name;
                         txtconsumername.IsVisible = true;
                         txtAddress1.IsVisible = true;
                         txtAddress2.IsVisible = true;
@@ -169,19 +169,19 @@ namespace DalviTro.Views
                     FORMDATA.Add("division_name", division_name);
                     FORMDATA.Add("subdivision_name", subdivision_name);
 
-                    var HTTPOBJ = await http.GetConnect(FORMDATA);
-                    if (HTTPOBJ == "Error Please Try Again Later")
+                    var response = await http.GetConnect(FORMDATA);
+                    if (response == "Error Please Try Again Later")
                     {
                         DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
                     }
-                    else if (HTTPOBJ == "Complaint already inprocess or open. Please wait for close.")
+                    else if (response == "Complaint already inprocess or open. Please wait for close.")
                     {
-                        DependencyService.Get<IMessage>().Longtime(HTTPOBJ);
+                        DependencyService.Get<IMessage>().Longtime(response);
                     }
                     else
                     {
 
-                        DependencyService.Get<IMessage>().Longtime(HTTPOBJ);
+                        DependencyService.Get<IMessage>().Longtime(response);
                     }
 
                     activityIndicatior.IsEnabled = false;

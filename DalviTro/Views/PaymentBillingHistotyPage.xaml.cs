@@ -46,23 +46,23 @@ namespace DalviTro.Views
                    {"cno",Settings.SelectedConsumerNo},
                 };
 
-                var stringtt = await classRestHTTP.GetConnect(parameters);
-                List<BillView> ll = JsonConvert.DeserializeObject<List<BillView>>(stringtt);
+                var json = await classRestHTTP.GetConnect(parameters);
+                List<BillView> bills = JsonConvert.DeserializeObject<List<BillView>>(json);
 
-                List<BillView> testItemCollections = new List<BillView>();
+                List<BillView> billItems = new List<BillView>();
 
-                for (int i = 0; i < ll.Count; i++)
+                for (int i = 0; i < bills.Count; i++)
                 {
-                    testItemCollections.Add(new BillView
+                    billItems.Add(new BillView
                     {
-                        billMonth = ll[i].billMonth,
-                        billDate = ll[i].billDate,
-                        billUnit = ll[i].billUnit,
-                        billAmount = "₹ " + ll[i].billAmount,
-                        billAvgConsumption = "Average Consumption :" + ll[i].billAvgConsumption + " Unit."
+                        billMonth = bills[i].billMonth,
+                        billDate = bills[i].billDate,
+                        billUnit = bills[i].billUnit,
+                        billAmount = "₹ " + bills[i].billAmount,
+                        billAvgConsumption = "Average Consumption :" + bills[i].billAvgConsumption + " Unit."
                     });
                 }
-                collectionListBill.ItemsSource = testItemCollections;
+                collectionListBill.ItemsSource = billItems;
             }
             catch
             {
@@ -82,22 +82,22 @@ namespace DalviTro.Views
                    {"tag","getPaymentHistorySummary"},
                    {"cno",Settings.SelectedConsumerNo},
                 };
-                var stringtt = await classRestHTTP.GetConnect(parameters);
-                Root ll = (Root)JsonConvert.DeserializeObject(stringtt, typeof(Root));
-                List<ListItem> testItemCollections = new List<ListItem>();
+                var json = await classRestHTTP.GetConnect(parameters);
+                Root history = JsonConvert.DeserializeObject<Root>(json);
+                List<ListItem> paymentItems = new List<ListItem>();
 
-                for (int i = 0; i < ll.payment.receiptno.Count; i++)
+                for (int i = 0; i < history.payment.receiptno.Count; i++)
                 {
-                    testItemCollections.Add(new ListItem
+                    paymentItems.Add(new ListItem
                     {
-                        payReceipt = ll.payment.receiptno[i],
-                        payDate = Convert.ToDateTime(ll.payment.paiddate[i]).ToString("dd-MM-yyyy"),
-                        payMode = getPaymode(ll.payment.paymode[i]),
-                        payAmount = "₹ " + ll.payment.paidamount[i],
-                        payMonth = Convert.ToDateTime(ll.payment.paiddate[i]).ToString("MMMM-yyyy")
+                        payReceipt = history.payment.receiptno[i],
+                        payDate = Convert.ToDateTime(history.payment.paiddate[i]).ToString("dd-MM-yyyy"),
+                        payMode = getPaymode(history.payment.paymode[i]),
+                        payAmount = "₹ " + history.payment.paidamount[i],
+                        payMonth = Convert.ToDateTime(history.payment.paiddate[i]).ToString("MMMM-yyyy")
                     });
                 }
-                collectionListPayment.ItemsSource = testItemCollections;
+                collectionListPayment.ItemsSource = paymentItems;
             }
             catch
             {
@@ -161,17 +161,17 @@ namespace DalviTro.Views
             activityIndicatior1.IsVisible = true;
 
 
-            string uri4 = ClassRestHTTP.Portal + "/genratePDF?tag=getpdfHitory&billdate="+ billdate+"&cno="+ Settings.SelectedConsumerNo;
-            using var response4 = await client.GetAsync(uri4, HttpCompletionOption.ResponseHeadersRead);
+            string requestUrl = ClassRestHTTP.Portal + "/genratePDF?tag=getpdfHitory&billdate="+ billdate+"&cno="+ Settings.SelectedConsumerNo;
+            using var response = await client.GetAsync(requestUrl, HttpCompletionOption.ResponseHeadersRead);
 
-            string uri1 = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/" + Settings.SelectedConsumerNo + "_" + billdate + ".pdf";
+            string pdfUrl = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumreEBILLS/" + Settings.SelectedConsumerNo + "_" + billdate + ".pdf";
 
             activityIndicatior1.IsEnabled = false;
             activityIndicatior1.IsRunning = false;
             activityIndicatior1.IsVisible = false;
 
-            if (response4.IsSuccessStatusCode)
-                Device.OpenUri(new Uri(uri1));
+            if (response.IsSuccessStatusCode)
+                Device.OpenUri(new Uri(pdfUrl));
             else
                 DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
         }
@@ -185,38 +185,33 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
 
 
-            string consumerNO = Settings.SelectedConsumerNo;
-
-
-            ClassRestHTTP cc = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             var parameters = new Dictionary<string, string>
             {
                 {"tag","getConsumerDetails"},
                 {"cno", Settings.SelectedConsumerNo },
             };
 
-            string uu = await cc.GetConnect(parameters);
-            var anon = new { consumer_name = "", address1 = "", address2 = "", city = "", taluka = "", mgcid = "" };
-            var records = JsonConvert.DeserializeAnonymousType(uu, anon);
+            string json = await restHTTPClass.GetConnect(parameters);
+            var definition = new { consumer_name = "", address1 = "", address2 = "", city = "", taluka = "", mgcid = "" };
+            var consumer = JsonConvert.DeserializeAnonymousType(json, definition);
 
-            string consumerNAME = records.consumer_name;
-            string consumerADD = records.address1 + ", " + records.address2;
             string payReceipt = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payReceipt;
             string payDate = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payDate;
             string payMode = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payMode;
             string payAmount = (e.CurrentSelection.FirstOrDefault() as ListItem)?.payAmount;
 
-            string uri1 = ClassRestHTTP.Portal + "/genratePDF?tag=getreceipt&consumerNO=" + consumerNO + "&consumerName= " + Uri.EscapeDataString(consumerNAME ?? "") + "&address=" + Uri.EscapeDataString(consumerADD) + "&payReceipt="+ payReceipt + "&payDate="+ payDate + "&payMode="+ payMode + "&payAmount="+ payAmount;
-            using var response = await client.GetAsync(uri1, HttpCompletionOption.ResponseHeadersRead);
+            string requestUrl = ClassRestHTTP.Portal + "/genratePDF?tag=getreceipt&consumerNO=" + Settings.SelectedConsumerNo + "&consumerName= " + Uri.EscapeDataString(consumer.consumer_name ?? "") + "&address=" + Uri.EscapeDataString(consumer.address1 + ", " + consumer.address2) + "&payReceipt="+ payReceipt + "&payDate="+ payDate + "&payMode="+ payMode + "&payAmount="+ payAmount;
+            using var response = await client.GetAsync(requestUrl, HttpCompletionOption.ResponseHeadersRead);
 
-            string uri = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumerPaymentRec/" + Settings.SelectedConsumerNo + "_" + payDate + ".pdf";
+            string pdfUrl = ClassRestHTTP.Portal + "/EBill/PortalAppAPI/ConsumerPaymentRec/" + Settings.SelectedConsumerNo + "_" + payDate + ".pdf";
 
             activityIndicatior.IsEnabled = false;
             activityIndicatior.IsRunning = false;
             activityIndicatior.IsVisible = false;
 
             if (response.IsSuccessStatusCode)
-                Device.OpenUri(new Uri(uri));
+                Device.OpenUri(new Uri(pdfUrl));
             else
                 DependencyService.Get<IMessage>().Longtime("Something Worng Please Try Again Later..!");
 

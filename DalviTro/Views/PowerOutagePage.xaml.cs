@@ -20,7 +20,7 @@ namespace DalviTro.Views
         }
         public async void getdetails(string cons_no)
         {
-            ClassRestHTTP crh = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             var parameters = new Dictionary<string, string>
                 {
                     {"tag", "getConsumerDetails"},
@@ -33,7 +33,7 @@ namespace DalviTro.Views
             try
             {
 
-                var resultOTPPage = await crh.GetConnect(parameters);
+                var json = await restHTTPClass.GetConnect(parameters);
 
                 var definition = new
                 {
@@ -44,10 +44,10 @@ namespace DalviTro.Views
                     subdiv_name = "",
                     so_code = ""
                 };
-                var objClasshttpGet = JsonConvert.DeserializeAnonymousType(resultOTPPage, definition);
-                txtconsumername.Text = objClasshttpGet.consumer_name;
-                txtAddress1.Text = objClasshttpGet.address1;
-                txtAddress2.Text = objClasshttpGet.address2;
+                var consumer = JsonConvert.DeserializeAnonymousType(json, definition);
+                txtconsumername.Text = consumer.consumer_name;
+                txtAddress1.Text = consumer.address1;
+                txtAddress2.Text = consumer.address2;
 
                 txtconsumername.IsVisible = true;
                 txtAddress1.IsVisible = true;
@@ -72,7 +72,7 @@ namespace DalviTro.Views
             activityIndicatior.IsEnabled = true;
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
-            ClassRestHTTP crh = new ClassRestHTTP();
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
             var parameters = new Dictionary<string, string>
                 {
                     {"tag", "getPowerOutage"},
@@ -80,16 +80,16 @@ namespace DalviTro.Views
                 };
             try
             {
-                var resultFeatures = await crh.GetConnect(parameters);
-                if (resultFeatures == "Details Not Found")
+                var response = await restHTTPClass.GetConnect(parameters);
+                if (response == "Details Not Found")
                 {
                     collectionPSD.ItemsSource = null;
                 }
                 else
                 {
-                    List<Class_PowerOutage> result = JsonConvert.DeserializeObject<List<Class_PowerOutage>>(resultFeatures);
-                    List<Class_PowerOutage> InModelsFT = new List<Class_PowerOutage>();
-                    List<Class_PowerOutage> InEmergencyFT = new List<Class_PowerOutage>();
+                    List<Class_PowerOutage> result = JsonConvert.DeserializeObject<List<Class_PowerOutage>>(response);
+                    List<Class_PowerOutage> planned = new List<Class_PowerOutage>();
+                    List<Class_PowerOutage> emergency = new List<Class_PowerOutage>();
                     if (result.Count > 0)
                     {
                         for (int i = 0; i < result.Count; i++)
@@ -106,7 +106,7 @@ namespace DalviTro.Views
 
                             if (result[i].fault_reason_code == "110")
                             {
-                                InModelsFT.Add(new Class_PowerOutage()
+                                planned.Add(new Class_PowerOutage()
                                 {
                                     fault_start_date = Convert.ToDateTime(result[i].fault_start_date).ToString("MMM dd"),
                                     fault_end_date = Convert.ToDateTime(result[i].fault_end_date).ToString("MMM dd"),
@@ -117,7 +117,7 @@ namespace DalviTro.Views
                             }
                             else
                             {
-                                InEmergencyFT.Add(new Class_PowerOutage()
+                                emergency.Add(new Class_PowerOutage()
                                 {
                                     fault_start_date = Convert.ToDateTime(result[i].fault_start_date).ToString("MMM dd"),
                                     fault_end_date = Convert.ToDateTime(result[i].fault_end_date).ToString("MMM dd"),
@@ -129,15 +129,15 @@ namespace DalviTro.Views
                         }
 
 
-                        collectionPSD.ItemsSource = InModelsFT;
-                        collectionESD.ItemsSource = InEmergencyFT;
+                        collectionPSD.ItemsSource = planned;
+                        collectionESD.ItemsSource = emergency;
                     }
                 }
                 
             }
-            catch (Exception exx)
+            catch (Exception ex)
             {
-                Console.WriteLine(exx.Message);
+                Console.WriteLine(ex.Message);
                 DependencyService.Get<IMessage>().Longtime("Getting Errot while fetching Power Outage Info");
             }
 

@@ -24,11 +24,11 @@ namespace DalviTro.Views
         }
         public async void getProfile()
         {
-            ClassRestHTTP ws = new ClassRestHTTP();
-            Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo }, };
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
+            Dictionary<string, string> parameters = new Dictionary<string, string>() { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo }, };
             try
             {
-                var jsonData = await ws.GetConnect(ht);
+                var jsonData = await restHTTPClass.GetConnect(parameters);
                 var definition = new { consumerNo = "", consuerName = "", mobile = "", emailid = "", address1 = "", address2 = "" };
 
                 var ProfileDetails = JsonConvert.DeserializeAnonymousType(jsonData, definition);
@@ -109,9 +109,9 @@ namespace DalviTro.Views
                 txtmpinMobile.ErrorText = "Wrong OTP Entered.";
                 return;
             }
-            ClassRestHTTP ws = new ClassRestHTTP();
-            Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "UpdateMobile" }, { "cno", Settings.ConsumerNo }, { "mobile", txtmobilenoNew.Text }, };
-            var jsonData = await ws.GetConnect(ht);
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
+            Dictionary<string, string> parameters = new Dictionary<string, string>() { { "tag", "UpdateMobile" }, { "cno", Settings.ConsumerNo }, { "mobile", txtmobilenoNew.Text }, };
+            var jsonData = await restHTTPClass.GetConnect(parameters);
             DependencyService.Get<IMessage>().Longtime(jsonData);
             PopupMobile.IsOpen = false;
             await Navigation.PopAsync();
@@ -179,9 +179,9 @@ namespace DalviTro.Views
                 txtmpinemail.ErrorText = "Wrong OTP Entered.";
                 return;
             }
-            ClassRestHTTP ws = new ClassRestHTTP();
-            Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "UpdateEmail" }, { "cno", Settings.ConsumerNo }, { "email", txtemailidnew.Text }, };
-            var jsonData = await ws.GetConnect(ht);
+            ClassRestHTTP restHTTPClass = new ClassRestHTTP();
+            Dictionary<string, string> parameters = new Dictionary<string, string>() { { "tag", "UpdateEmail" }, { "cno", Settings.ConsumerNo }, { "email", txtemailidnew.Text }, };
+            var jsonData = await restHTTPClass.GetConnect(parameters);
             DependencyService.Get<IMessage>().Longtime(jsonData);
             PopupEmail.IsOpen = false;
             await Navigation.PopAsync();
@@ -207,9 +207,9 @@ namespace DalviTro.Views
                 {
                     txtconfirmpassowd.HasError = false;
                     txtnewPassowrd.HasError = false;
-                    ClassRestHTTP ws = new ClassRestHTTP();
-                    Dictionary<string, string> ht = new Dictionary<string, string>() { { "tag", "UpdatePassword" }, { "cno", Settings.ConsumerNo }, { "password", txtnewPassowrd.Text }, };
-                    var jsonData = await ws.GetConnect(ht);
+                    ClassRestHTTP restHTTPClass = new ClassRestHTTP();
+                    Dictionary<string, string> parameters = new Dictionary<string, string>() { { "tag", "UpdatePassword" }, { "cno", Settings.ConsumerNo }, { "password", txtnewPassowrd.Text }, };
+                    var jsonData = await restHTTPClass.GetConnect(parameters);
                     DependencyService.Get<IMessage>().Longtime(jsonData);
                     PopupPassword.IsOpen = false;
                     Settings.Mobileno = "";

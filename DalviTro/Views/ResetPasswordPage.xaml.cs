@@ -32,8 +32,7 @@ namespace DalviTro.Views
             {
                 byte[] bytes = new byte[4];
                 generator.GetBytes(bytes);
-                var randomNumber = 1000 + (int)(BitConverter.ToUInt32(bytes, 0) % 8999);
-                return randomNumber;
+                return 1000 + (int)(BitConverter.ToUInt32(bytes, 0) % 8999);
             }
         }
 
@@ -50,13 +49,13 @@ namespace DalviTro.Views
                 activityIndicatior.IsEnabled = true;
                 activityIndicatior.IsRunning = true;
                 activityIndicatior.IsVisible = true;
-                ClassRestHTTP objrest = new ClassRestHTTP();
+                ClassRestHTTP restHTTPClass = new ClassRestHTTP();
                 Dictionary<string, string> form = new Dictionary<string, string>();
                 form.Add("tag", "getProfile");
                 form.Add("cno", txtConsumerNo.Text);
                 try
                 {
-                    string responseString = await objrest.GetConnect(form);
+                    string responseString = await restHTTPClass.GetConnect(form);
                     if (responseString == "User not found")
                     {
                         txtConsumerNo.HasError = true;
@@ -67,8 +66,8 @@ namespace DalviTro.Views
                         txtConsumerNo.HasError = false;
                         mpin = RandomNumber();
                         var definition = new { name = "", cno = "", address = "", emailid = "", mobile = "" };
-                        var deserialized = JsonConvert.DeserializeAnonymousType(responseString, definition);
-                        var stringUrl = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp=" + mpin.ToString() + "&emailid=" + Uri.EscapeDataString(deserialized.emailid ?? "") + "&mobile=" + deserialized.mobile;
+                        var profile = JsonConvert.DeserializeAnonymousType(responseString, definition);
+                        var stringUrl = ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidation&otp=" + mpin.ToString() + "&emailid=" + Uri.EscapeDataString(profile.emailid ?? "") + "&mobile=" + profile.mobile;
                         using var otpResponse = await client.GetAsync(stringUrl, HttpCompletionOption.ResponseHeadersRead);
                         otpResponse.EnsureSuccessStatusCode();
                         otpConsumerNo = txtConsumerNo.Text;
@@ -109,12 +108,12 @@ namespace DalviTro.Views
                     txtmpin.HasError = false;
                     if (txtpassword.Text == txtpasswordconfirm.Text)
                     {
-                        ClassRestHTTP objrest = new ClassRestHTTP();
+                        ClassRestHTTP restHTTPClass = new ClassRestHTTP();
                         Dictionary<string, string> form = new Dictionary<string, string>();
                         form.Add("tag", "UpdatePassword");
                         form.Add("cno", txtConsumerNo.Text);
                         form.Add("password", txtpassword.Text);
-                        string responseString = await objrest.GetConnect(form);
+                        string responseString = await restHTTPClass.GetConnect(form);
                         if (responseString == "Password Updated Successfully")
                         {
                             await DependencyService.Get<INavigationService>().NavigateToAsync<LoginViewModel>();
