@@ -7,13 +7,13 @@ using Xunit;
 
 namespace DalviTro.Tests
 {
-    // One test a job of DESIGN.md, driven through the device against the portal stand-in.
+    // One test for each thing a user does, driven through the device against the portal stand-in.
     public class JobTests : DeviceTest
     {
         const string Ramesh = "Ramesh Vasant Patel [ 24110000101 ] | 05-12-2026 | 20-12-2026 | ₹. 1243.00 | 158 | 1.0 KW | ₹. 1500.00";
 
         [Fact]
-        public void Job01_StartShowsLoginAndSavedCredentialsLogInByThemselves()
+        public void StartShowsLoginAndSavedCredentialsLogInByThemselves()
         {
             Assert.Contains("== LoginPage ==", Started);
             Assert.Contains("[Log In]", Started);
@@ -26,7 +26,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job02_LogInReportsFieldErrorsThenLogsIn()
+        public void LogInReportsFieldErrorsThenLogsIn()
         {
             Assert.Contains("Mobile No:  (error: Please Enter Mobile No)", Run("tap Log In"));
             Assert.Contains("Password:  (error: Please Enter Password)", Run("type UserName 9876543210", "tap Log In"));
@@ -40,7 +40,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job03_NewRegistrationSendsOtpsRegistersAndLogsIn()
+        public void NewRegistrationSendsOtpsRegistersAndLogsIn()
         {
             var details = Run("tap New Registraion", "type txtConsumerNo 24110000305", "tap btnregister");
             Assert.Contains("Kavita Suresh Shah", details);
@@ -53,7 +53,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job04_ResetPasswordWithOtpReturnsToLogin()
+        public void ResetPasswordWithOtpReturnsToLogin()
         {
             Run("tap Reset Password", "type txtConsumerNo 24110000101", "tap btnregister");
             Run("type txtmpin " + Otp("SMS to 9876543210"), "type txtpassword newpass1", "type txtpasswordconfirm newpass1");
@@ -67,7 +67,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job05_DashboardShowsBannersLinkedBillsTilesAndSwitchesAccount()
+        public void DashboardShowsBannersLinkedBillsTilesAndSwitchesAccount()
         {
             var screen = LogIn();
 
@@ -83,7 +83,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job06_LatestBillingShowsBillChartLastPaymentEBillAndQuickPay()
+        public void LatestBillingShowsBillChartLastPaymentEBillAndQuickPay()
         {
             LogIn();
 
@@ -100,7 +100,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job07_PaymentAndBillingHistoryOpenReceiptAndBillPdfs()
+        public void PaymentAndBillingHistoryOpenReceiptAndBillPdfs()
         {
             LogIn();
 
@@ -117,7 +117,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job08_ConsumerGroupLinksWithOtpAndUnlinks()
+        public void ConsumerGroupLinksWithOtpAndUnlinks()
         {
             LogIn();
             Assert.Contains("Kavita Suresh Shah", Run("tap Consumer Group", "type txtconsumerNo 24110000305", "tap Proceed To Next Step"));
@@ -135,7 +135,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job09_ComplaintPageListsTheConsumersComplaints()
+        public void ComplaintPageListsTheConsumersComplaints()
         {
             LogIn("9823456780", "anil@123");
 
@@ -143,7 +143,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job10_NoPowerAndLowVoltageComplaints()
+        public void NoPowerAndLowVoltageComplaints()
         {
             LogIn();
             Run("tap No Power ?");
@@ -153,7 +153,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job11_PowerOutagesSplitIntoPlannedAndEmergency()
+        public void PowerOutagesSplitIntoPlannedAndEmergency()
         {
             LogIn();
 
@@ -169,7 +169,7 @@ namespace DalviTro.Tests
         [Theory]
         [InlineData(1, "24110000101", 30, 3)]
         [InlineData(3, "24110000103", 60, 5)]
-        public void Job12_MeterReadingScheduleWindowFollowsTheCycle(int account, string consumerNo, int days, int spread)
+        public void MeterReadingScheduleWindowFollowsTheCycle(int account, string consumerNo, int days, int spread)
         {
             var billDate = Portal.Services.GetRequiredService<PortalData>().bills.Where(b => b.cno == consumerNo).Max(b => b.billDate);
             LogIn();
@@ -181,7 +181,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job13_ContactUsAndOfficeDetailsWithWebsiteLink()
+        public void ContactUsAndOfficeDetailsWithWebsiteLink()
         {
             LogIn();
             Assert.Contains("1800 555 0100 or 19000", Run("tap Contact Us"));
@@ -194,7 +194,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job14_ProfileChangesMobileEmailAndPassword()
+        public void ProfileChangesMobileEmailAndPassword()
         {
             LogIn();
             var profile = Run("tap Profile");
@@ -216,7 +216,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job15_AboutUs()
+        public void AboutUs()
         {
             LogIn();
 
@@ -224,7 +224,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job16_PrivacyPolicyInWebViewHidesProgressWhenLoaded()
+        public void PrivacyPolicyInWebViewHidesProgressWhenLoaded()
         {
             LogIn();
 
@@ -235,7 +235,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job17_ScannedCodeOpensInBrowser()
+        public void ScannedCodeOpensInBrowser()
         {
             LogIn();
             Run("menu", "tap Scan & Pay");
@@ -245,7 +245,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job18_ItemsListRefreshAddAndOpen()
+        public void ItemsListRefreshAddAndOpen()
         {
             LogIn();
             Assert.Contains("1. First item | This is an item description.", Run("menu", "tap Items"));
@@ -260,7 +260,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job19_SideMenuReachesEveryMenuPage()
+        public void SideMenuReachesEveryMenuPage()
         {
             LogIn();
 
@@ -274,7 +274,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job20_MakeWebRequestGetGivesTheBody()
+        public void MakeWebRequestGetGivesTheBody()
         {
             var body = new HttpRequestUrl.HttpRequestUrlClass().MakeWebRequestGET(Url + "/EBill/PortalAppAPI/PrivacyPolicy/PrivacyPolicy.htm");
 
@@ -283,7 +283,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job21_TintColorEffectTintsTheImagesNativeView()
+        public void TintColorEffectTintsTheImagesNativeView()
         {
             var image = new Image();
             TintEffect.SetTintColor(image, Color.Red);

@@ -22,7 +22,7 @@ namespace DalviTro.Tests
         }
 
         [Fact]
-        public void Job22_ModelFactoryBuildsOneModelOfTheRightKindPerVisibleColumn()
+        public void ModelFactoryBuildsOneModelOfTheRightKindPerVisibleColumn()
         {
             var grid = Grid(
                 new TextColumn { FieldName = "Name", Caption = "Consumer", Width = new GridLength(90), EditFormCaption = "Consumer name", IsReadOnly = true },

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DalviTro.Tests
 {
-    // The rules, branches and error paths the jobs rest on.
+    // The rules, branches and error paths the pages rest on.
     public class RuleTests : DeviceTest
     {
         const string LogInAsRamesh = "type UserName 9876543210|type Password ramesh@123|tap Log In|";
