@@ -87,18 +87,18 @@ namespace DalviTro.Views
                 List<Person> data = JsonConvert.DeserializeObject<List<Person>>(json);
                 if (data.Count == 0)
                 {
-                    Dictionary<string, string> postP = new Dictionary<string, string>
+                    Dictionary<string, string> profilePost = new Dictionary<string, string>
                     { { "tag", "getProfile" }, { "cno", Settings.ConsumerNo } };
 
-                    json = await restHTTPClass.GetConnect(postP);
+                    json = await restHTTPClass.GetConnect(profilePost);
                     var definition = new { message = "", success = "", consumerNo = "", consuerName = "", bpNo = "", consAddress = "" };
                     var profile = JsonConvert.DeserializeAnonymousType(json, definition);
 
 
 
-                    Dictionary<string, string> postC = new Dictionary<string, string>
+                    Dictionary<string, string> addPost = new Dictionary<string, string>
                     { { "tag", "AddConsumerToGroup" }, { "cno",  profile.consumerNo},   { "cno_name", profile.consuerName.Replace("'","").Replace(",","") }, { "cno_parent",  profile.consumerNo } };
-                    if (await restHTTPClass.GetConnect(postC) == "Consumer added successfully")
+                    if (await restHTTPClass.GetConnect(addPost) == "Consumer added successfully")
                         getConsumerGroup();
                 }
                 else

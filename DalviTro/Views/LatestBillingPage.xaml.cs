@@ -27,12 +27,12 @@ namespace DalviTro.Views
         public async Task LoadChartAsync()
         {
             ClassRestHTTP restHTTPClass = new ClassRestHTTP();
-            var postData1 = new Dictionary<string, string>
+            var chartPost = new Dictionary<string, string>
                         {
                             {"tag","getConsumptionChart" },
                             {"cno",Settings.SelectedConsumerNo },
                         };
-            var energyPatternJson = await restHTTPClass.GetConnect(postData1);
+            var energyPatternJson = await restHTTPClass.GetConnect(chartPost);
             List<ChartEntry> entries = JsonConvert.DeserializeObject<List<ChartEntry>>(energyPatternJson);
             List<ChartEntry> coloredEntries = new List<ChartEntry>();
             Random rnd = new Random();
@@ -55,10 +55,10 @@ namespace DalviTro.Views
             activityIndicatior.IsVisible = true;
 
             ClassRestHTTP restHTTPClass = new ClassRestHTTP();
-            Dictionary<string, string> postData1 = new Dictionary<string, string> { { "tag", "getLatestBillingDetails" }, { "cno", consumerno } };
+            Dictionary<string, string> billPost = new Dictionary<string, string> { { "tag", "getLatestBillingDetails" }, { "cno", consumerno } };
             try
             {
-                var latestBillJson = await restHTTPClass.GetConnect(postData1);
+                var latestBillJson = await restHTTPClass.GetConnect(billPost);
 
                 var Latestbilldetails = new { BillAmount = "", billperiod = "", ConsumerNo = "", ConsumerName = "", HP = "", SD = "", BillDate = "", DueDate = "", PresentReading = "", PastReading = "", ReadingDifference = "" };
                 var lBill = JsonConvert.DeserializeAnonymousType(latestBillJson, Latestbilldetails);
@@ -85,8 +85,8 @@ namespace DalviTro.Views
 
                 try
                 {
-                    Dictionary<string, string> postData2 = new Dictionary<string, string> { { "tag", "getPaymentHistory" }, { "cno", txtcosumerNO.Text } };
-                    var lastPaymentJson = await restHTTPClass.GetConnect(postData2);
+                    Dictionary<string, string> paymentPost = new Dictionary<string, string> { { "tag", "getPaymentHistory" }, { "cno", txtcosumerNO.Text } };
+                    var lastPaymentJson = await restHTTPClass.GetConnect(paymentPost);
 
                     var LastPaymentdetails = new { name="",date="",amount="",mode=""};
                     var lPayment = JsonConvert.DeserializeAnonymousType(lastPaymentJson, LastPaymentdetails);

@@ -120,10 +120,10 @@ namespace DalviTro.Views
             else
             {
                 mpinMobile = RandomNumber();
-                using HttpResponseMessage response2 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpinMobile.ToString() + "&mobile=" + txtmobilenno.Text, HttpCompletionOption.ResponseHeadersRead);
+                using HttpResponseMessage mobileOtpResponse = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationMobile&otp=" + mpinMobile.ToString() + "&mobile=" + txtmobilenno.Text, HttpCompletionOption.ResponseHeadersRead);
 
                 mpinEmail = RandomNumber();
-                using HttpResponseMessage response1 = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp="+ mpinEmail.ToString()+"&emailid="+Uri.EscapeDataString(txtemaiiid.Text), HttpCompletionOption.ResponseHeadersRead);
+                using HttpResponseMessage emailOtpResponse = await client.GetAsync(ClassRestHTTP.Portal + "/genratePDF?tag=OTPAppValidationEmail&otp="+ mpinEmail.ToString()+"&emailid="+Uri.EscapeDataString(txtemaiiid.Text), HttpCompletionOption.ResponseHeadersRead);
                 DependencyService.Get<IMessage>().Longtime("OTP Will Be Send To Mobile No & Email Id.");
                 popupMpin.IsOpen = true;
                 txtmobilenno.HasError = false;
