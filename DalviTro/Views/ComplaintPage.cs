@@ -45,8 +45,8 @@ namespace DalviTro.Views
             { { "tag", "getComplaintList" }, { "cno", Settings.SelectedConsumerNo } };
             try
             {
-                string s = await http.GetConnect(post);
-                collectionComplaint.ItemsSource = JsonConvert.DeserializeObject<List<Compaint>>(s);
+                string json = await http.GetConnect(post);
+                collectionComplaint.ItemsSource = JsonConvert.DeserializeObject<List<Compaint>>(json);
             }
             catch
             {
