@@ -34,8 +34,7 @@ namespace DalviTro.Views
             }
             else
             {
-                bool answer = await DisplayAlert("Alert", "No Internet Access..!\n Do you want to exit..??", "Yes", "No");
-                if (answer)
+                if (await DisplayAlert("Alert", "No Internet Access..!\n Do you want to exit..??", "Yes", "No"))
                 {
                     System.Environment.Exit(0);
                 }
