@@ -29,14 +29,14 @@ namespace DalviTro.Views
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
             ClassRestHTTP restHTTPClass = new ClassRestHTTP();
-            Dictionary<string, string> Para = new Dictionary<string, string>
+            Dictionary<string, string> parameters = new Dictionary<string, string>
                 {
                     { "tag", "getConsGroup" },
                     { "cno", Settings.ConsumerNo }
                 };
             try
             {
-                List<Person> incomingData = JsonConvert.DeserializeObject<List<Person>>(await restHTTPClass.GetConnect(Para));
+                List<Person> incomingData = JsonConvert.DeserializeObject<List<Person>>(await restHTTPClass.GetConnect(parameters));
                 List<Person> people = new List<Person>();
 
                 for (int i = 0; i < incomingData.Count; i++)
@@ -85,12 +85,12 @@ namespace DalviTro.Views
             {
                 txtconsumerNo.HasError = false;
                 ClassRestHTTP restHTTPClass = new ClassRestHTTP();
-                Dictionary<string, string> Para = new Dictionary<string, string>
+                Dictionary<string, string> parameters = new Dictionary<string, string>
                 {
                     { "tag", "checkConsumerGroup" },
                     { "cno", txtconsumerNo.Text.Trim() }
                 };
-                string incomingData = await restHTTPClass.GetConnect(Para);
+                string incomingData = await restHTTPClass.GetConnect(parameters);
 
                 if (incomingData == "Consumer No Already Registered..!")
                 {
@@ -193,14 +193,14 @@ namespace DalviTro.Views
             activityIndicatior.IsRunning = true;
             activityIndicatior.IsVisible = true;
             ClassRestHTTP restHTTPClass = new ClassRestHTTP();
-            Dictionary<string, string> Para = new Dictionary<string, string>
+            Dictionary<string, string> parameters = new Dictionary<string, string>
                 {
                     { "tag", "AddConsumerToGroup" },
                     {"cno",txtconsumerNo.Text.Trim() },
                     {"cno_name",txtconsumername.Text.Replace("'","").Replace(",","") },
                     {"cno_parent",Settings.ConsumerNo }
                 };
-            string incomingData = await restHTTPClass.GetConnect(Para);
+            string incomingData = await restHTTPClass.GetConnect(parameters);
 
             if (incomingData == "Consumer added successfully")
             {
@@ -236,13 +236,13 @@ namespace DalviTro.Views
                 string consumerNo = (e.CurrentSelection.FirstOrDefault() as Person)?.consumerNo;
                 ClassRestHTTP restHTTPClass = new ClassRestHTTP();
 
-                Dictionary<string, string> Para = new Dictionary<string, string>
+                Dictionary<string, string> parameters = new Dictionary<string, string>
                 {
                     { "tag", "DeleteConsumerToGroup" },
                     { "cno", consumerNo },
                     { "cno_parent", Settings.ConsumerNo }
                 };
-                if (await restHTTPClass.GetConnect(Para) == "Consumer Unlink Successfully")
+                if (await restHTTPClass.GetConnect(parameters) == "Consumer Unlink Successfully")
                 {
                     DependencyService.Get<IMessage>().Longtime("Consumer has been unlink successfully from your group..!");
                     getConsumerGroup();
